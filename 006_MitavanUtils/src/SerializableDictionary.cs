@@ -1,0 +1,8 @@
+using System.Xml.Serialization;
+
+namespace Mitavan.Utils
+{
+    public class SerializableDictionary<TKey, TValue> : ThreadSafeDictionary<TKey, TValue>
+    {
+    }
+}
