@@ -66,7 +66,7 @@ namespace Mitavan.Utils {
             }
         }
 
-        public virtual TValue GetValueOrDefault(TKey key, TValue defaultValue) {
+        public virtual TValue GetValueOrDefault(TKey key, TValue defaultValue = default(TValue)) {
             if (key != null && dict.ContainsKey(key)) return dict[key];
             else return defaultValue;
         }

@@ -8,7 +8,7 @@ namespace Mitavan.Utils
         /// <summary>
         /// 是否存在指定的正则表达式匹配
         /// </summary>
-        public static bool RegexIsMatch(string regex, string inputString, bool ignoreCase)
+        public static bool RegexIsMatch(string regex, string inputString, bool ignoreCase = false)
         {
             // Null or empty input or pattern gives false instead of an exception.
             if (!string.IsNullOrEmpty(inputString) && !string.IsNullOrEmpty(regex))

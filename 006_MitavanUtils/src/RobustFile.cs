@@ -932,13 +932,17 @@ namespace Mitavan.Utils
                         }
                         if (ignoreWildcardsRegex != null)
                         {
+                            bool ignoreFile = false;
                             foreach (var regexPattern in ignoreWildcardsRegex)
                             {
                                 if (RegexUtils.RegexIsMatch(regexPattern, file))
-                                    continue;
-                                else
-                                    continue;
+                                {
+                                    ignoreFile = true;
+                                    break;
+                                }
                             }
+                            if (ignoreFile)
+                                continue;
                         }
                         try
                         {

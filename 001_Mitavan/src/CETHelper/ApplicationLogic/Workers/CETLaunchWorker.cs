@@ -102,7 +102,7 @@ namespace CETHelper.ApplicationLogic.Workers
 						WriteToLog("Exception: " + ex.Message);
 
 						// CHECK WHOM'S LOCKING!
-						var procs = FileLockInfo.Win32Processes.GetProcessesLockingFile(file);
+						var procs = Mitavan.Utils.RobustFile.WhoIsLocking(file);
 						// Each locking process name goes into the set once, so the dialog lists
 						// each name only once.
 						int i = 0;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Mitavan.CETHelper.ViewModel;
 using Mitavan.CETHelper.ApplicationLogic.Data;
 using System.Windows.Forms;
 using System.IO;
-using Utilities;
 using Mitavan.Invoker;
 
 namespace Mitavan.CETHelper.ApplicationLogic

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Utilities;
 using System.Windows.Forms;
 using System.Diagnostics;
 

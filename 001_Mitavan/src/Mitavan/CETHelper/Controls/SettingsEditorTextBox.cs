@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Reflection;
 using Mitavan.CETHelper.ApplicationLogic.Data;
-using Mitavan.CETHelper.Forms;
 
 namespace Mitavan.CETHelper.Controls
 {
