@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using CETHelper.ApplicationLogic;
+using Mitavan.CETHelper;
+using Xunit;
+
+namespace Mitavan.Tests
+{
+    public class HelperMainWindowTests
+    {
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        [Fact]
+        public void TickedOptionsBecomeTheLaunchArgumentsAndStartListsTheLog()
+        {
+            string launchArgs = null;
+            string[] log = null;
+            TestEnv.RunMainWithForms(typeof(CETHelperForm).Assembly, new string[0], form =>
+            {
+                Assert.IsType<CETHelperForm>(form);
+                Field<CheckBox>(form, "checkCleanStart").Checked = true;
+                Field<CheckBox>(form, "checkDiagnosticStart").Checked = true;
+                Field<CheckBox>(form, "checkStartWithoutFallbackSettings").Checked = true;
+                Field<Button>(form, "btnStart").PerformClick();
+                launchArgs = Field<InstallHelperArgs>(form, "helperArgs").CETLaunchArgs;
+                var items = Field<ListBox>(form, "listLog").Items;
+                log = new string[items.Count];
+                items.CopyTo(log, 0);
+                form.Close();
+            });
+            Assert.Equal("/exec \"$CM_HOME/cet/runtime/boot/boot.cm\" /clean /prop launch cet.designer /prop factoryReset true /prop diagnosticMode true", launchArgs);
+            Assert.Contains(log, line => line.Contains("* Killing locking processes.."));
+            Assert.Contains(log, line => line.Contains("Could not start CETLaunch, file not found"));
+        }
+    }
+
+    public class HelperRelaunchTests
+    {
+        [Fact]
+        public void ANewerHelperInACompletedPatchIsFoundUnlessPendingOrFailed()
+        {
+            var helperArgs = new InstallHelperArgs();
+            string writeFolder = helperArgs.InstalledInstanceData.GetStartupArguments().GetWriteFolder();
+            string patch = Path.Combine(writeFolder, "#sub", "patch" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            string bin = Path.Combine(patch, "Installed_1", "cet.runtime", "bin");
+            TestEnv.Write(bin, "CETHelper.exe");
+            TestEnv.Write(bin, Path.Combine("win64", "_cvm.dll"));
+            try
+            {
+                Assert.Null(CETHelperForm.GetPathToNewerVersion(helperArgs));
+                Directory.CreateDirectory(Path.Combine(patch, "_installCompleted"));
+                Assert.Equal(Path.Combine(bin, "CETHelper.exe"), CETHelperForm.GetPathToNewerVersion(helperArgs));
+
+                foreach (string marker in new[] { "_pending", "_installFailed" })
+                {
+                    Directory.CreateDirectory(Path.Combine(patch, marker));
+                    Assert.Null(CETHelperForm.GetPathToNewerVersion(helperArgs));
+                    Directory.Delete(Path.Combine(patch, marker));
+                }
+            }
+            finally
+            {
+                Directory.Delete(patch, true);
+            }
+        }
+    }
+}
