@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using CETHelper.ApplicationLogic;
 using Mitavan.CETHelper;
@@ -10,11 +9,6 @@ namespace Mitavan.Tests
 {
     public class HelperMainWindowTests
     {
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         [Fact]
         public void TickedOptionsBecomeTheLaunchArgumentsAndStartListsTheLog()
         {
@@ -23,12 +17,12 @@ namespace Mitavan.Tests
             TestEnv.RunMainWithForms(typeof(CETHelperForm).Assembly, new string[0], form =>
             {
                 Assert.IsType<CETHelperForm>(form);
-                Field<CheckBox>(form, "checkCleanStart").Checked = true;
-                Field<CheckBox>(form, "checkDiagnosticStart").Checked = true;
-                Field<CheckBox>(form, "checkStartWithoutFallbackSettings").Checked = true;
-                Field<Button>(form, "btnStart").PerformClick();
-                launchArgs = Field<InstallHelperArgs>(form, "helperArgs").CETLaunchArgs;
-                var items = Field<ListBox>(form, "listLog").Items;
+                TestEnv.Field<CheckBox>(form, "checkCleanStart").Checked = true;
+                TestEnv.Field<CheckBox>(form, "checkDiagnosticStart").Checked = true;
+                TestEnv.Field<CheckBox>(form, "checkStartWithoutFallbackSettings").Checked = true;
+                TestEnv.Field<Button>(form, "btnStart").PerformClick();
+                launchArgs = TestEnv.Field<InstallHelperArgs>(form, "helperArgs").CETLaunchArgs;
+                var items = TestEnv.Field<ListBox>(form, "listLog").Items;
                 log = new string[items.Count];
                 items.CopyTo(log, 0);
                 form.Close();

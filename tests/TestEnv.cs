@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -14,6 +15,63 @@ namespace Mitavan.Tests
     /// </summary>
     public static class TestEnv
     {
+        public static readonly string RepoRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(TestEnv).Assembly.CodeBase).LocalPath), "..", "..", "..", ".."));
+        public static readonly string Stubs = Path.Combine(RepoRoot, "stubs");
+
+        static TestEnv()
+        {
+            // The stand-ins for cmd, msiexec, sc and xdg-open come first on PATH.
+            Environment.SetEnvironmentVariable("PATH", Stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
+        }
+
+        public static string StubCallLog
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "stub-calls.log"); }
+        }
+
+        /// <summary>
+        /// Registers a stand-in installed instance of a fresh version id through
+        /// stubs/register-instance.sh; returns its runtime bin folder.
+        /// </summary>
+        public static string RegisterInstance(out string versionId, out string installGuid)
+        {
+            versionId = "v" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            installGuid = "{" + Guid.NewGuid() + "}";
+            string location = Path.Combine(NewDir("install"), "CET " + versionId);
+            Run(Path.Combine(Stubs, "register-instance.sh"), versionId, installGuid, location);
+            return Path.Combine(location, "cet.runtime", "bin");
+        }
+
+        /// <summary>
+        /// A private field of a form, such as one of its controls.
+        /// </summary>
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        public static int Run(string fileName, params string[] args)
+        {
+            var psi = new ProcessStartInfo(fileName, string.Join(" ", args.Select(a => '"' + a + '"')));
+            psi.UseShellExecute = false;
+            using (var p = Process.Start(psi))
+            {
+                Assert.True(p.WaitForExit(60000), fileName + " did not finish");
+                return p.ExitCode;
+            }
+        }
+
+        /// <summary>
+        /// Waits up to ten seconds for a file that another process writes.
+        /// </summary>
+        public static bool WaitForFile(string path, int timeoutMs = 10000)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!File.Exists(path) && watch.ElapsedMilliseconds < timeoutMs)
+                Thread.Sleep(50);
+            Thread.Sleep(100);
+            return File.Exists(path);
+        }
         public static string NewDir(string name = "t")
         {
             string dir = Path.Combine(Path.GetTempPath(), "mitavan-tests", "work", name + "-" + Guid.NewGuid().ToString("N").Substring(0, 8));

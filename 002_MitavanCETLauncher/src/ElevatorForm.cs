@@ -236,7 +236,7 @@ namespace Mitavan.CETLauncher
                     continue;
                 }
 
-                bool isSync = false;
+                bool isAsync = false;
                 var psInfo = new ProcessStartInfo();
                 psInfo.Verb = "runas";
                 psInfo.UseShellExecute = true;
@@ -272,9 +272,9 @@ namespace Mitavan.CETLauncher
                         psInfo.FileName = path;
                         psInfo.Arguments = args;
                         psInfo.WindowStyle = ProcessWindowStyle.Normal;
-                        if (item.Command == "syncCmd")
+                        if (item.Command == "asyncCmd")
                         {
-                            isSync = true;
+                            isAsync = true;
                         }
                         break;
 
@@ -306,7 +306,7 @@ namespace Mitavan.CETLauncher
                     var p = Process.Start(psInfo);
                     if (p != null)
                     {
-                        if (!isSync)
+                        if (!isAsync)
                         {
                             p.WaitForExit();
                         }

@@ -112,9 +112,13 @@ namespace Mitavan.CETLauncher
             }
         }
 
+        /// <summary>
+        /// The application marks its finished first start with cet.designer.first-started in the
+        /// write folder's data folder.
+        /// </summary>
         public bool FirstInstallCompleted()
         {
-            return false;
+            return startupArgs != null && System.IO.File.Exists(System.IO.Path.Combine(startupArgs.GetWriteFolder(), "data", "cet.designer.first-started"));
         }
 
         /// <summary>

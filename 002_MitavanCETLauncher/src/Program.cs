@@ -116,6 +116,9 @@ namespace Mitavan.CETLauncher
                     return;
                 }
                 instance.LaunchCETDesigner(filteredArgs);
+                // The welcome stays up until the application's first start is done or the user
+                // closes it.
+                FirstInstallForm.FirstInstallCompleted(instance);
             }
         }
     }
