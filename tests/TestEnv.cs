@@ -97,7 +97,7 @@ namespace Mitavan.Tests
             {
                 EventHandler idle = (s, e) =>
                 {
-                    var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible);
+                    var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
                     if (form != null)
                     {
                         try { onForm(form); }

@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CETHelper.ApplicationLogic;
+using Mitavan.CETHelper;
+using Mitavan.CETHelper.ApplicationLogic.Data;
+using Mitavan.CETLauncher.ApplicationLogic;
+using Xunit;
+
+namespace Mitavan.Tests
+{
+    public class HelperJobsTests
+    {
+        static readonly string AppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        static readonly string Personal = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+
+        static void RunHelper(Action<Form> onForm, params string[] args)
+        {
+            TestEnv.RunMainWithForms(typeof(CETHelperForm).Assembly, args, onForm ?? (form => Assert.Fail("unexpected window " + form)));
+        }
+
+        /// <summary>
+        /// Answers a message box with OK; returns false for any other window.
+        /// </summary>
+        static bool AnswerMessageBox(Form form)
+        {
+            if (form.GetType().Name != "MessageBoxForm")
+                return false;
+            form.DialogResult = DialogResult.OK;
+            return true;
+        }
+
+        static bool WaitForStubCall(string call)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 10000)
+            {
+                if (File.Exists(TestEnv.StubCallLog) && File.ReadAllLines(TestEnv.StubCallLog).Contains(call))
+                    return true;
+                System.Threading.Thread.Sleep(50);
+            }
+            return false;
+        }
+
+        [Fact]
+        public void CleanUpUserFilesDeletesTheVersionsAppDataAndPreferences()
+        {
+            string versionId, guid;
+            TestEnv.RegisterInstance(out versionId, out guid);
+            string appData = Path.Combine(AppData, "CET Data", versionId);
+            string preferences = Path.Combine(Personal, "CET Documents", "Preferences", versionId);
+            TestEnv.Write(appData, "cetCatalog/catalog.dat");
+            TestEnv.Write(appData, "cache/file.txt");
+            TestEnv.Write(preferences, "cetRT.xml");
+
+            RunHelper(null, "/cleanUpUserFiles", "/versionId=" + versionId);
+
+            Assert.False(Directory.Exists(appData));
+            Assert.False(Directory.Exists(preferences));
+        }
+
+        [Fact]
+        public void TheCatalogueServerResetCopyResetsItsDataButKeepsTheCatalog()
+        {
+            string dir = TestEnv.NewDir("reset");
+            string built = Path.GetDirectoryName(new Uri(typeof(CETHelperForm).Assembly.CodeBase).LocalPath);
+            foreach (string dll in Directory.GetFiles(built, "*.dll").Concat(Directory.GetFiles(built, "*.exe")))
+                File.Copy(dll, Path.Combine(dir, Path.GetFileName(dll)));
+            File.Copy(Path.Combine(built, "CETHelper.exe"), Path.Combine(dir, "CatalogueServerReset.exe"));
+            string appData = Path.Combine(AppData, "CET Data", "Configura Catalogue Server");
+            string preferences = Path.Combine(Personal, "CET Documents", "Preferences", "Configura Catalogue Server");
+            TestEnv.Write(appData, "cetCatalog/catalog.dat");
+            TestEnv.Write(appData, "cache/file.txt");
+            TestEnv.Write(appData, "top.txt");
+            TestEnv.Write(preferences, "cetRT.xml");
+
+            Assert.Equal(0, TestEnv.Run("mono", Path.Combine(dir, "CatalogueServerReset.exe")));
+
+            Assert.Equal(new[] { Path.Combine(appData, "cetCatalog", "catalog.dat") }, Directory.GetFiles(appData, "*", SearchOption.AllDirectories));
+            Assert.Equal(new[] { Path.Combine(appData, "cetCatalog") }, Directory.GetDirectories(appData));
+            Assert.False(Directory.Exists(preferences));
+            Directory.Delete(appData, true);
+        }
+
+        [Fact]
+        public void CetLaunchStartsTheInstancesLauncherWithTheRestOfTheArguments()
+        {
+            string versionId, guid;
+            string bin = TestEnv.RegisterInstance(out versionId, out guid);
+            TestEnv.Write(Path.Combine(AppData, "CET Data", versionId, "data"), "cet.designer.first-started");
+
+            RunHelper(null, "/versionId=" + versionId, "/cetlaunch", "/versionid=" + versionId, "/prop", "x");
+
+            string log = Path.Combine(bin, "CETLaunch.log");
+            Assert.True(TestEnv.WaitForFile(log, 30000));
+            Assert.Equal(new[] { "/prop", "x", "/exec" }, File.ReadAllLines(log).Skip(1).Take(3));
+        }
+
+        [Fact]
+        public void UninstallStopsAndDeletesTheServiceAndUninstallsThroughMsiexec()
+        {
+            RunHelper(null, "/doUninstall", "/installId={0A0A0A0A-1111-2222-3333-444444444444}");
+            Assert.True(WaitForStubCall("sc stop CETService"));
+            Assert.True(WaitForStubCall("sc delete CETService"));
+            Assert.True(WaitForStubCall("msiexec /uninstall {0A0A0A0A-1111-2222-3333-444444444444} /passive"));
+
+            // The main window's uninstall button uses the instance's install GUID.
+            string versionId, guid;
+            TestEnv.RegisterInstance(out versionId, out guid);
+            RunHelper(form => TestEnv.Field<Button>(form, "btnUninstall").PerformClick(), "/versionId=" + versionId);
+            Assert.True(WaitForStubCall("msiexec /uninstall " + guid.ToLower() + " /passive"));
+        }
+
+        [Fact]
+        public void SelfInstallReplacesEachHelperUnderProgramFilesKeepingABackup()
+        {
+            string programFiles = TestEnv.NewDir("pf");
+            string helper = TestEnv.Write(Path.Combine(programFiles, "Configura CET Designer", "CET 1", "bin"), "CETHelper.exe", "old helper");
+            Environment.SetEnvironmentVariable("ProgramFiles", programFiles);
+            try
+            {
+                RunHelper(form => Assert.True(AnswerMessageBox(form)), "/selfinstall");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ProgramFiles", null);
+            }
+            string self = new Uri(typeof(CETHelperForm).Assembly.CodeBase).LocalPath;
+            Assert.Equal(File.ReadAllBytes(self), File.ReadAllBytes(helper));
+            Assert.Equal("old helper", File.ReadAllText(helper + ".old"));
+        }
+
+        [Fact]
+        public void HelperArgumentRules()
+        {
+            var parse = typeof(CETHelperForm).Assembly.GetType("Mitavan.CETHelper.Program").GetMethod("getHelperArgs", BindingFlags.NonPublic | BindingFlags.Static);
+            Func<string[], InstallHelperArgs> getHelperArgs = args => (InstallHelperArgs)parse.Invoke(null, new object[] { args });
+
+            var plain = getHelperArgs(new string[0]);
+            Assert.True(plain.ShowDialog);
+
+            var later = getHelperArgs(new[] { "/CLEANUPUSERFILES", "/showInstallManager", "/stayOnVersion", "/installId={G}", "/versionId=ab" });
+            Assert.False(later.ShowDialog);
+            Assert.True(later.ShowInstallManager && later.DoCleanUpUserFiles && later.StayOnInstallHelperVersion);
+            Assert.Equal("{G}", later.InstallId);
+            Assert.Equal("ab", later.VersionIdOverride);
+
+            var launch = getHelperArgs(new[] { "/cetlaunch", "/versionid=ab", "a b", "/doUninstall" });
+            Assert.True(launch.DoCETLaunch);
+            Assert.False(launch.DoUninstall);
+            Assert.Null(launch.VersionIdOverride);
+            Assert.Equal("/versionid=ab a b /doUninstall", launch.CETLaunchArgs);
+        }
+
+        [Fact]
+        public void TheMachineBuildsItsWorkersFromTheFlags()
+        {
+            var machineType = typeof(CETHelperForm).Assembly.GetType("CETHelper.ApplicationLogic.InstallHelperMachine");
+            Func<InstallHelperArgs, string[]> workers = args =>
+            {
+                object machine = Activator.CreateInstance(machineType, args);
+                var list = (System.Collections.IEnumerable)machineType.GetProperty("Workers").GetValue(machine);
+                return list.Cast<object>().Select(w => w.GetType().Name).ToArray();
+            };
+            Assert.Empty(workers(new InstallHelperArgs()));
+            Assert.Equal(new[] { "KillProcessesWorker" }, workers(new InstallHelperArgs { DoKillProcesses = true }));
+            Assert.Equal(new[] { "KillProcessesWorker", "FactoryResetWorker" }, workers(new InstallHelperArgs { DoCleanPreferences = true }));
+            Assert.Equal(new[] { "KillProcessesWorker", "CETLaunchWorker" }, workers(new InstallHelperArgs { DoCETLaunch = true }));
+            Assert.Equal(new[] { "UninstallWorker" }, workers(new InstallHelperArgs { DoUninstall = true }));
+            Assert.Equal(new[] { "KillProcessesWorker", "FactoryResetWorker", "CETLaunchWorker", "UninstallWorker" },
+                workers(new InstallHelperArgs { DoCleanLocalAppData = true, DoCETLaunch = true, DoUninstall = true }));
+        }
+
+        /// <summary>
+        /// A write folder with the initial root and two background installs, each with a restore
+        /// point; the first holds one extension.
+        /// </summary>
+        static string LayOutWriteFolder(string versionId)
+        {
+            string writeFolder = Path.Combine(AppData, "CET Data", versionId);
+            Directory.CreateDirectory(Path.Combine(writeFolder, "Installed_1", "XX-Base.XX-Main.1.0.0.1-win64"));
+            foreach (string bg in new[] { "bgInstall1", "bgInstall2" })
+            {
+                string root = Path.Combine(writeFolder, "#sub", bg);
+                Directory.CreateDirectory(Path.Combine(root, "_installCompleted"));
+                Directory.CreateDirectory(Path.Combine(root, "data", "ddb_" + bg, "win64"));
+                Directory.CreateDirectory(Path.Combine(root, "Installed_" + bg, "XX-Ext.XX-" + bg + ".2.0.0.1-win64"));
+            }
+            return writeFolder;
+        }
+
+        [Fact]
+        public void InstallManagerListsTheWriteFolderSetsRestorePointsAndUpdatesTheHelper()
+        {
+            string versionId, guid;
+            string bin = TestEnv.RegisterInstance(out versionId, out guid);
+            string writeFolder = LayOutWriteFolder(versionId);
+            File.WriteAllText(Path.Combine(bin, "Configura.Utils.dll"), "outdated");
+            var nodes = new List<string>();
+            int allRows = -1, sessionRows = -1;
+            bool pendingAfterFirst = false, pendingAfterSecond = true;
+
+            RunHelper(form =>
+            {
+                var control = TestEnv.Field<InstallationManagerControl>(form, "installationManagerControl1");
+                var tree = TestEnv.Field<TreeView>(control, "treeView1");
+                var grid = TestEnv.Field<DataGridView>(control, "gridViewExtensions");
+                Action<TreeNodeCollection> collect = null;
+                collect = list => { foreach (TreeNode node in list) { nodes.Add(node.Text); collect(node.Nodes); } };
+                collect(tree.Nodes);
+                allRows = grid.Rows.Count;
+                TreeNode session = tree.Nodes[0].Nodes[1].Nodes[1];
+                tree.SelectedNode = session;
+                sessionRows = grid.Rows.Count;
+
+                var setActive = control.GetType().GetMethod("ItemSetActiveSnapshot_Click", BindingFlags.NonPublic | BindingFlags.Instance);
+                var snapshots = control.writeFolder.Snapshots.ToList();
+                setActive.Invoke(control, new object[] { new MenuItem { Tag = snapshots[0] }, EventArgs.Empty });
+                pendingAfterFirst = Directory.Exists(Path.Combine(writeFolder, "#sub", "bgInstall2", "_pending"));
+                setActive.Invoke(control, new object[] { new MenuItem { Tag = control.writeFolder.Snapshots[1] }, EventArgs.Empty });
+                pendingAfterSecond = Directory.Exists(Path.Combine(writeFolder, "#sub", "bgInstall2", "_pending"));
+
+                form.GetType().GetMethod("linkUpdateHelper_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
+                form.Close();
+            }, "/showInstallManager", "/versionId=" + versionId);
+
+            Assert.Contains(nodes, n => n.EndsWith(writeFolder));
+            Assert.Contains("Initial State (nothing background-installed)", nodes);
+            Assert.Contains("bgInstall1", nodes);
+            Assert.Contains("Currently Used Restore Point", nodes);
+            Assert.Contains("Installed_bgInstall1 (1 extensions)", nodes);
+            Assert.Contains("XX-Ext.XX-bgInstall2 2.0.0.1", nodes);
+            Assert.Equal(3, allRows);
+            Assert.Equal(1, sessionRows);
+            Assert.True(pendingAfterFirst);
+            Assert.False(pendingAfterSecond);
+            Assert.False(Directory.Exists(Path.Combine(writeFolder, "#sub", "bgInstall1", "_pending")));
+
+            string built = Path.GetDirectoryName(new Uri(typeof(CETHelperForm).Assembly.CodeBase).LocalPath);
+            string target = InstalledInstance.GetByVersionId(versionId).BinFolderInOriginalInstallLocation();
+            Assert.True(WaitForStubCall(string.Join(" & ", new[] { "CETHelper.exe", "CETLauncher.exe", "Configura.Utils.dll" }
+                .Select(file => "copy /y " + Path.Combine(built, file) + " " + Path.Combine(target, file))).Insert(0, "cmd /c ")));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(built, "Configura.Utils.dll")), File.ReadAllBytes(Path.Combine(bin, "Configura.Utils.dll")));
+        }
+    }
+}
