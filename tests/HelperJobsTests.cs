@@ -102,7 +102,9 @@ namespace Mitavan.Tests
         [Fact]
         public void UninstallStopsAndDeletesTheServiceAndUninstallsThroughMsiexec()
         {
-            RunHelper(null, "/doUninstall", "/installId={0A0A0A0A-1111-2222-3333-444444444444}");
+            // Run as its own process, as the uninstaller starts it: the worker ends with Application.Exit.
+            string helper = new Uri(typeof(CETHelperForm).Assembly.CodeBase).LocalPath;
+            Assert.Equal(0, TestEnv.Run("mono", helper, "/doUninstall", "/installId={0A0A0A0A-1111-2222-3333-444444444444}"));
             Assert.True(WaitForStubCall("sc stop CETService"));
             Assert.True(WaitForStubCall("sc delete CETService"));
             Assert.True(WaitForStubCall("msiexec /uninstall {0A0A0A0A-1111-2222-3333-444444444444} /passive"));
@@ -244,6 +246,132 @@ namespace Mitavan.Tests
             Assert.True(WaitForStubCall(string.Join(" & ", new[] { "CETHelper.exe", "CETLauncher.exe", "Configura.Utils.dll" }
                 .Select(file => "copy /y " + Path.Combine(built, file) + " " + Path.Combine(target, file))).Insert(0, "cmd /c ")));
             Assert.Equal(File.ReadAllBytes(Path.Combine(built, "Configura.Utils.dll")), File.ReadAllBytes(Path.Combine(bin, "Configura.Utils.dll")));
+        }
+
+        [Fact]
+        public void StartupArgumentsEditorSavesDeletesAndMovesOrCopiesTheFolders()
+        {
+            string versionId, guid;
+            TestEnv.RegisterInstance(out versionId, out guid);
+            var instance = InstalledInstance.GetByVersionId(versionId);
+            string sharedFile = CETLauncher.ApplicationLogic.Data.CETStartupArguments.GetStartupArgumentsFilePath(versionId, true);
+            new CETLauncher.ApplicationLogic.Data.CETStartupArguments(instance) { LaunchExtension = "shared.ext" }.SaveToDisk(versionId, true);
+            string dataFolder = Path.Combine(AppData, "CET Data", versionId);
+            TestEnv.Write(dataFolder, "data/kept.txt");
+            TestEnv.Write(Path.Combine(Personal, "CET Documents"), "drawing.dwg");
+            string target = TestEnv.NewDir("moved");
+            string newData = Path.Combine(target, "data", versionId);
+            string newDocs = Path.Combine(target, "docs");
+            int step = 0;
+            try
+            {
+                RunHelper(form =>
+                {
+                    if (form is InstallationManagerForm && step == 0)
+                    {
+                        step = 1;
+                        var control = TestEnv.Field<InstallationManagerControl>(form, "installationManagerControl1");
+                        TestEnv.Field<Button>(control, "btnStartupArguments").PerformClick();
+                        form.Close();
+                    }
+                    else if (form is StartupArgumentsEditor && step == 1)
+                    {
+                        step = 2;
+                        TestEnv.Field<Mitavan.CETHelper.Controls.SettingsEditorTextBox>(form, "textExecCodeFile").Text = "edited.cm";
+                        TestEnv.Field<Mitavan.CETHelper.Controls.SettingsEditorTextBox>(form, "textCETDocumentsFolder").Text = newDocs;
+                        TestEnv.Field<CheckBox>(form, "checkCETDataCopyFromCurrent").Checked = true;
+                        TestEnv.Field<Button>(form, "btnMoveCETDocumentsFromCurrent").PerformClick();
+                        TestEnv.Field<CheckBox>(form, "checkCETDataCopyFromCurrent").Checked = false;
+                        TestEnv.Field<Mitavan.CETHelper.Controls.SettingsEditorTextBox>(form, "textCETDataFolder").Text = newData;
+                        TestEnv.Field<Button>(form, "btnMoveCETDataFromCurrent").PerformClick();
+                        TestEnv.Field<RadioButton>(form, "radioScopeAllUsers").Checked = true;
+                        TestEnv.Field<Button>(form, "btnReset").PerformClick();
+                        TestEnv.Field<Button>(form, "btnSave").PerformClick();
+                    }
+                }, "/showInstallManager", "/versionId=" + versionId);
+
+                var saved = CETLauncher.ApplicationLogic.Data.CETStartupArguments.LoadFromDisk(instance, false);
+                Assert.Equal("edited.cm", saved.ExecCodeFile);
+                Assert.Equal(newDocs, saved.RedirectCETDocumentsFolder);
+                Assert.Equal(newData, saved.RedirectWriteFolder);
+                Assert.False(File.Exists(sharedFile));
+                Assert.True(File.Exists(Path.Combine(newDocs, "drawing.dwg")));
+                Assert.True(File.Exists(Path.Combine(Personal, "CET Documents", "drawing.dwg")));
+                Assert.True(File.Exists(Path.Combine(newData, "data", "kept.txt")));
+                // The per-user startupargs.xml is written to the default data folder again on save.
+                Assert.False(Directory.Exists(Path.Combine(dataFolder, "data")));
+            }
+            finally
+            {
+                File.Delete(sharedFile);
+            }
+        }
+
+        static string LayOutUserData(string versionId)
+        {
+            string writeFolder = Path.Combine(AppData, "CET Data", versionId);
+            TestEnv.Write(writeFolder, "cache/file.bin", "12345678");
+            TestEnv.Write(writeFolder, "run.cmlog", "12345");
+            TestEnv.Write(writeFolder, "data/cet.designer.first-started");
+            TestEnv.Write(writeFolder, "Installed_1/XX-Ext.XX-Main.1.0.0.1-win64/ext.cmdrv");
+            TestEnv.Write(writeFolder, "cetCatalog/catalog.dat", "123");
+            TestEnv.Write(Path.Combine(Personal, "CET Documents", "Preferences", versionId), "cetRT.xml");
+            return writeFolder;
+        }
+
+        /// <summary>
+        /// Opens the clear-data dialog; once its sizes are counted, act gets it, and a delete is
+        /// confirmed. Returns the sizes shown for log files and catalog data.
+        /// </summary>
+        static string[] ClearUserData(string versionId, Action<Form> act)
+        {
+            string[] sizes = null;
+            RunHelper(form =>
+            {
+                if (AnswerMessageBox(form) || sizes != null || !TestEnv.Field<bool>(form, "updateCountCompleted"))
+                    return;
+                System.Threading.Thread.Sleep(200);
+                Application.DoEvents();
+                sizes = new[] { "labelLogFilesSize", "labelCatalogDataSize" }.Select(name => TestEnv.Field<Label>(form, name).Text).ToArray();
+                act(form);
+            }, "/clearDataOnUninstall", "/versionId=" + versionId);
+            return sizes;
+        }
+
+        [Fact]
+        public void ClearDataOnUninstallCountsAndDeletesTheTickedCategories()
+        {
+            string versionId, guid;
+            TestEnv.RegisterInstance(out versionId, out guid);
+            string writeFolder = LayOutUserData(versionId);
+
+            string[] sizes = ClearUserData(versionId, form => TestEnv.Field<Button>(form, "btnDeleteSelected").PerformClick());
+
+            Assert.Equal(new[] { "1 files, 5 bytes", "1 files, 3 bytes" }, sizes);
+            Assert.Equal(new[] { "cetCatalog" }, Directory.GetDirectories(writeFolder).Select(Path.GetFileName));
+            Assert.Empty(Directory.GetFiles(writeFolder));
+            Assert.True(File.Exists(Path.Combine(Personal, "CET Documents", "Preferences", versionId, "cetRT.xml")));
+
+            // With the extensions kept, the first-started marker survives the cached data.
+            LayOutUserData(versionId);
+            ClearUserData(versionId, form =>
+            {
+                TestEnv.Field<CheckBox>(form, "checkInstalledExtensions").Checked = false;
+                TestEnv.Field<Button>(form, "btnDeleteSelected").PerformClick();
+            });
+            Assert.False(Directory.Exists(Path.Combine(writeFolder, "cache")));
+            Assert.True(File.Exists(Path.Combine(writeFolder, "data", "cet.designer.first-started")));
+            Assert.True(Directory.Exists(Path.Combine(writeFolder, "Installed_1")));
+
+            try
+            {
+                ClearUserData(versionId, form => TestEnv.Field<Button>(form, "btnCancel").PerformClick());
+                Assert.Equal(-1, Environment.ExitCode);
+            }
+            finally
+            {
+                Environment.ExitCode = 0;
+            }
         }
     }
 }

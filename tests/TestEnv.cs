@@ -88,12 +88,15 @@ namespace Mitavan.Tests
         }
 
         /// <summary>
-        /// Runs a program's Main on an STA thread; onForm sees the forms it opens and may close them.
+        /// Runs a program's Main on the tests' one STA thread (WinForms keeps per-thread state, so
+        /// every program runs on the same thread); onForm sees the topmost form it opens on each
+        /// idle and may close it.
         /// </summary>
         public static void RunMainWithForms(Assembly assembly, string[] args, Action<Form> onForm, int timeoutMs = 30000)
         {
             Exception error = null;
-            var thread = new Thread(() =>
+            var done = new ManualResetEventSlim();
+            formThreadWork.Add(() =>
             {
                 EventHandler idle = (s, e) =>
                 {
@@ -111,13 +114,23 @@ namespace Mitavan.Tests
                     main.Invoke(null, main.GetParameters().Length == 0 ? null : new object[] { args });
                 }
                 catch (Exception ex) { error = ex; }
-                finally { Application.Idle -= idle; }
+                finally { Application.Idle -= idle; done.Set(); }
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(timeoutMs), "the program did not finish");
+            Assert.True(done.Wait(timeoutMs), "the program did not finish");
             if (error != null)
                 throw new Exception("the program failed", error);
+        }
+
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> formThreadWork = startFormThread();
+
+        static System.Collections.Concurrent.BlockingCollection<Action> startFormThread()
+        {
+            var work = new System.Collections.Concurrent.BlockingCollection<Action>();
+            var thread = new Thread(() => { foreach (var action in work.GetConsumingEnumerable()) action(); });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            return work;
         }
     }
 }

@@ -489,12 +489,14 @@ namespace Mitavan.CETHelper {
         }
 
         private void DeleteWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
-            // This runs on the UI thread once the worker ends. DialogResult OK, which closes the
-            // dialog, is set only when no cancel was requested.
+            // This runs on the UI thread once the worker ends. DialogResult OK is set and the
+            // dialog closed only when no cancel was requested; the form runs without a modal
+            // loop, so setting DialogResult alone does not close it.
             deleteStatus.SetCompleted(false);
             startStopDelete(false);
             if (!deleteStatus.CancelRequested) {
                 this.DialogResult = DialogResult.OK;
+                this.Close();
             }
         }
 
