@@ -372,15 +372,8 @@ namespace Mitavan.Invoker
 				// for sub-steps of METHOD X() (e.g.: .ReturnObj().Call().ReturnObj().Call())
 				if(lastReturnVal != null && !(lastReturnVal is NetObj))
 				{
-					var lastReturnNetObj = wrapInNetObj(lastReturnVal);
-					lastReturnVal = lastReturnNetObj;
-					
-					if(lastReturnNetObj != null)
-					{
-						// wrapInNetObj has already added this wrapper, so it ends up in children
-						// twice and is disposed twice.
-						children.Add(lastReturnNetObj);
-					}
+					// wrapInNetObj also adds the wrapper to children, so it is disposed with this one.
+					lastReturnVal = wrapInNetObj(lastReturnVal);
 				}
 			}
 			catch(Exception ex)
