@@ -13,7 +13,7 @@ namespace Mitavan.Utils {
             foreach (var path in this) {
                 foreach (var otherPath in this) {
                     // Appending the backslash keeps "C:\ab" from counting as a child of "C:\a".
-                    if (path != otherPath && path.StartsWith(otherPath + "\\")) {
+                    if (path != otherPath && path.StartsWith(otherPath + "\\", StringComparison.OrdinalIgnoreCase)) {
                         toRemove.Add(path);
                     }
                 }

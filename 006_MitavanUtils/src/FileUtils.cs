@@ -14,9 +14,8 @@ namespace Mitavan.Utils
         /// Function didn't check symbolic links or everything possible so it's not perfect, but works for my needs.
         /// </summary>
         public static bool FilesAreEqual(string path1, string path2) {
-            // Two missing files still count as different, because the FileInfo lengths below would
-            // throw.
-            if (string.IsNullOrEmpty(path1) || string.IsNullOrEmpty(path2) || File.Exists(path1) != File.Exists(path2)) {
+            // A missing file counts as different, because the FileInfo lengths below would throw.
+            if (string.IsNullOrEmpty(path1) || string.IsNullOrEmpty(path2) || !File.Exists(path1) || !File.Exists(path2)) {
                 return false; 
             }
             return FilesAreEqual(new FileInfo(path1), new FileInfo(path2));

@@ -74,6 +74,10 @@ namespace Mitavan.Utils
                 {
                     Warnings.Add(item);
                 }
+                foreach (string item in result.Info.CopyToArray())
+                {
+                    Info.Add(item);
+                }
 
                 return this;
             }
