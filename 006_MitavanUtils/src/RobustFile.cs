@@ -438,15 +438,18 @@ namespace Mitavan.Utils
         static ThreadSafeDictionary<string, RobustFileEnv> buffers = new ThreadSafeDictionary<string, RobustFileEnv>();
 
         static BackgroundWorker flushToFilesWorker = null;
+        static bool flushWorkerRunning = false;
         static void ensureWorker()
         {            
             // Locking on the buffers object serialises the check-and-start, so two writers do not
-            // both start a worker. A finished worker reports IsBusy as false and is replaced by a
-            // new one.
+            // both start a worker. The worker clears flushWorkerRunning under the same lock when it
+            // finds nothing left (IsBusy stays true a while after that), so a buffer added since
+            // then starts a new one.
             lock (buffers)
             {
-                if (flushToFilesWorker == null || !flushToFilesWorker.IsBusy)
+                if (!flushWorkerRunning)
                 {
+                    flushWorkerRunning = true;
                     flushToFilesWorker = new BackgroundWorker();
                     flushToFilesWorker.DoWork += FlushToFilesWorker_DoWork;
                     flushToFilesWorker.RunWorkerAsync();
@@ -457,12 +460,20 @@ namespace Mitavan.Utils
 
         private static void FlushToFilesWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            do
+            while (true)
             {
                 // The loop keeps going until the dictionary is empty. A file that can never be
                 // written keeps being re-added and keeps this worker spinning.
                 Flush();
-            } while (buffers.Count > 0);           
+                lock (buffers)
+                {
+                    if (buffers.Count == 0)
+                    {
+                        flushWorkerRunning = false;
+                        return;
+                    }
+                }
+            }
 
         }
 
