@@ -143,6 +143,7 @@ namespace Mitavan.Tests
             string log = Path.Combine(bin, "CETLaunch.log");
 
             using (var running = Process.Start(nahimic, "60"))
+            try
             {
                 RunLauncher(form =>
                 {
@@ -159,6 +160,12 @@ namespace Mitavan.Tests
                 Assert.True(running.WaitForExit(10000));
                 Assert.Contains("cmd /c taskkill /f /im nahimicsvc.exe", File.ReadAllLines(TestEnv.StubCallLog));
                 Assert.True(TestEnv.WaitForFile(log));
+            }
+            finally
+            {
+                // Left running, it would bring the dialog into every later launch.
+                if (!running.HasExited)
+                    running.Kill();
             }
         }
 
