@@ -35,14 +35,7 @@ namespace Mitavan.Tests
 
         static bool WaitForStubCall(string call)
         {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (watch.ElapsedMilliseconds < 10000)
-            {
-                if (File.Exists(TestEnv.StubCallLog) && File.ReadAllLines(TestEnv.StubCallLog).Contains(call))
-                    return true;
-                System.Threading.Thread.Sleep(50);
-            }
-            return false;
+            return TestEnv.WaitUntil(() => File.Exists(TestEnv.StubCallLog) && File.ReadAllLines(TestEnv.StubCallLog).Contains(call));
         }
 
         [Fact]
@@ -66,7 +59,7 @@ namespace Mitavan.Tests
         public void TheCatalogueServerResetCopyResetsItsDataButKeepsTheCatalog()
         {
             string dir = TestEnv.NewDir("reset");
-            string built = Path.GetDirectoryName(new Uri(typeof(CETHelperForm).Assembly.CodeBase).LocalPath);
+            string built = TestEnv.BinDir;
             foreach (string dll in Directory.GetFiles(built, "*.dll").Concat(Directory.GetFiles(built, "*.exe")))
                 File.Copy(dll, Path.Combine(dir, Path.GetFileName(dll)));
             File.Copy(Path.Combine(built, "CETHelper.exe"), Path.Combine(dir, "CatalogueServerReset.exe"));
@@ -103,7 +96,7 @@ namespace Mitavan.Tests
         public void UninstallStopsAndDeletesTheServiceAndUninstallsThroughMsiexec()
         {
             // Run as its own process, as the uninstaller starts it: the worker ends with Application.Exit.
-            string helper = new Uri(typeof(CETHelperForm).Assembly.CodeBase).LocalPath;
+            string helper = Path.Combine(TestEnv.BinDir, "CETHelper.exe");
             Assert.Equal(0, TestEnv.Run("mono", helper, "/doUninstall", "/installId={0A0A0A0A-1111-2222-3333-444444444444}"));
             Assert.True(WaitForStubCall("sc stop CETService"));
             Assert.True(WaitForStubCall("sc delete CETService"));
@@ -130,7 +123,7 @@ namespace Mitavan.Tests
             {
                 Environment.SetEnvironmentVariable("ProgramFiles", null);
             }
-            string self = new Uri(typeof(CETHelperForm).Assembly.CodeBase).LocalPath;
+            string self = Path.Combine(TestEnv.BinDir, "CETHelper.exe");
             Assert.Equal(File.ReadAllBytes(self), File.ReadAllBytes(helper));
             Assert.Equal("old helper", File.ReadAllText(helper + ".old"));
         }
@@ -241,7 +234,7 @@ namespace Mitavan.Tests
             Assert.False(pendingAfterSecond);
             Assert.False(Directory.Exists(Path.Combine(writeFolder, "#sub", "bgInstall1", "_pending")));
 
-            string built = Path.GetDirectoryName(new Uri(typeof(CETHelperForm).Assembly.CodeBase).LocalPath);
+            string built = TestEnv.BinDir;
             string target = InstalledInstance.GetByVersionId(versionId).BinFolderInOriginalInstallLocation();
             Assert.True(WaitForStubCall(string.Join(" & ", new[] { "CETHelper.exe", "CETLauncher.exe", "Configura.Utils.dll" }
                 .Select(file => "copy /y " + Path.Combine(built, file) + " " + Path.Combine(target, file))).Insert(0, "cmd /c ")));

@@ -171,7 +171,7 @@ namespace Mitavan.Tests
         [Fact]
         public void LoadAssemblyMakesItsTypesCreatable()
         {
-            string utils = Path.Combine(Path.GetDirectoryName(new Uri(typeof(NetObj).Assembly.CodeBase).LocalPath), "Configura.Utils.dll");
+            string utils = Path.Combine(TestEnv.BinDir, "Configura.Utils.dll");
             using (var netObj = new NetObj())
             {
                 Assert.Equal(1, netObj.CreateInstance("Mitavan.Utils.CaseIgnoringStringSet"));

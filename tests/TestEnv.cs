@@ -15,7 +15,9 @@ namespace Mitavan.Tests
     /// </summary>
     public static class TestEnv
     {
-        public static readonly string RepoRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(TestEnv).Assembly.CodeBase).LocalPath), "..", "..", "..", ".."));
+        /// <summary>The tests' output folder, where the referenced programs are copied too.</summary>
+        public static readonly string BinDir = Path.GetDirectoryName(new Uri(typeof(TestEnv).Assembly.CodeBase).LocalPath);
+        public static readonly string RepoRoot = Path.GetFullPath(Path.Combine(BinDir, "..", "..", "..", ".."));
         public static readonly string Stubs = Path.Combine(RepoRoot, "stubs");
 
         static TestEnv()
@@ -62,13 +64,24 @@ namespace Mitavan.Tests
         }
 
         /// <summary>
-        /// Waits up to ten seconds for a file that another process writes.
+        /// Polls a condition that another thread or process brings about; false if it does not
+        /// hold within the time.
+        /// </summary>
+        public static bool WaitUntil(Func<bool> condition, int timeoutMs = 10000)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition() && watch.ElapsedMilliseconds < timeoutMs)
+                Thread.Sleep(50);
+            return condition();
+        }
+
+        /// <summary>
+        /// Waits up to ten seconds for a file that another process writes, then a moment for the
+        /// writing to end.
         /// </summary>
         public static bool WaitForFile(string path, int timeoutMs = 10000)
         {
-            var watch = Stopwatch.StartNew();
-            while (!File.Exists(path) && watch.ElapsedMilliseconds < timeoutMs)
-                Thread.Sleep(50);
+            WaitUntil(() => File.Exists(path), timeoutMs);
             Thread.Sleep(100);
             return File.Exists(path);
         }

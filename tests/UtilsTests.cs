@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using Mitavan.Utils;
 using Mitavan.Utils.Data;
 using Xunit;
@@ -71,8 +70,7 @@ namespace Mitavan.Tests
 
             // An asynchronous append is written by the background writer.
             RobustFile.AppendAllText(path, " later", Encoding.UTF8, true);
-            for (int i = 0; i < 100 && File.ReadAllText(path) != "replaced later"; i++)
-                Thread.Sleep(50);
+            TestEnv.WaitUntil(() => File.ReadAllText(path) == "replaced later", 5000);
             Assert.Equal("replaced later", File.ReadAllText(path));
             Assert.Equal(new[] { "replaced later" }, RobustFile.SafeReadLines(path, 1));
         }
