@@ -62,5 +62,32 @@ namespace Mitavan.Tests
                 Directory.Delete(patch, true);
             }
         }
+
+        [Fact]
+        public void TheHelperOfAPatchUnderTheSubFolderDoesTheWorkItselfInsteadOfRelaunching()
+        {
+            string versionId, guid;
+            string bin = TestEnv.RegisterInstance(out versionId, out guid);
+            string writeFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CET Data", versionId);
+            string patch = Path.Combine(writeFolder, "#sub", "patch1");
+            string patchBin = Path.Combine(patch, "Installed_p1", "cet.runtime", "bin");
+            Directory.CreateDirectory(Path.Combine(patch, "_installCompleted"));
+            TestEnv.Write(patchBin, Path.Combine("win64", "_cvm.dll"));
+            foreach (string file in Directory.GetFiles(bin))
+                File.Copy(file, Path.Combine(patchBin, Path.GetFileName(file)));
+            string preferences = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "CET Documents", "Preferences", versionId);
+            TestEnv.Write(preferences, "cetRT.xml");
+            try
+            {
+                // The instance's helper hands on to the patch's, which cleans up (its own folder too).
+                Assert.Equal(0, TestEnv.Run("mono", Path.Combine(bin, "CETHelper.exe"), "/cleanUpUserFiles", "/versionId=" + versionId));
+                Assert.True(TestEnv.WaitUntil(() => !Directory.Exists(preferences) && !Directory.Exists(writeFolder), 30000));
+            }
+            finally
+            {
+                if (Directory.Exists(patch))
+                    Directory.Delete(patch, true);
+            }
+        }
     }
 }

@@ -42,7 +42,7 @@ namespace Mitavan.CETHelper
 
         public static string GetCurrentApplicationPath()
         {
-            return new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
+            return Assembly.GetExecutingAssembly().Location;
         }
 
         /// <summary>
