@@ -238,7 +238,9 @@ namespace Mitavan.Tests
             string target = InstalledInstance.GetByVersionId(versionId).BinFolderInOriginalInstallLocation();
             Assert.True(WaitForStubCall(string.Join(" & ", new[] { "CETHelper.exe", "CETLauncher.exe", "Configura.Utils.dll" }
                 .Select(file => "copy /y " + Path.Combine(built, file) + " " + Path.Combine(target, file))).Insert(0, "cmd /c ")));
-            Assert.Equal(File.ReadAllBytes(Path.Combine(built, "Configura.Utils.dll")), File.ReadAllBytes(Path.Combine(bin, "Configura.Utils.dll")));
+            // The cmd stand-in logs its call before it copies.
+            byte[] utils = File.ReadAllBytes(Path.Combine(built, "Configura.Utils.dll"));
+            Assert.True(TestEnv.WaitUntil(() => File.ReadAllBytes(Path.Combine(bin, "Configura.Utils.dll")).SequenceEqual(utils)));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using CETHelper.ApplicationLogic;
 using Mitavan.CETHelper;
@@ -10,26 +11,34 @@ namespace Mitavan.Tests
     public class HelperMainWindowTests
     {
         [Fact]
-        public void TickedOptionsBecomeTheLaunchArgumentsAndStartListsTheLog()
+        public void TickedOptionsReachTheApplicationThroughTheInstancesLauncher()
         {
-            string launchArgs = null;
+            string versionId, guid;
+            string bin = TestEnv.RegisterInstance(out versionId, out guid);
+            string writeFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CET Data", versionId);
+            TestEnv.Write(writeFolder, "data/cet.designer.first-started");
+            TestEnv.Write(writeFolder, "Application/old.txt");
             string[] log = null;
-            TestEnv.RunMainWithForms(typeof(CETHelperForm).Assembly, new string[0], form =>
+            TestEnv.RunMainWithForms(typeof(CETHelperForm).Assembly, new[] { "/versionId=" + versionId }, form =>
             {
                 Assert.IsType<CETHelperForm>(form);
                 TestEnv.Field<CheckBox>(form, "checkCleanStart").Checked = true;
                 TestEnv.Field<CheckBox>(form, "checkDiagnosticStart").Checked = true;
                 TestEnv.Field<CheckBox>(form, "checkStartWithoutFallbackSettings").Checked = true;
                 TestEnv.Field<Button>(form, "btnStart").PerformClick();
-                launchArgs = TestEnv.Field<InstallHelperArgs>(form, "helperArgs").CETLaunchArgs;
                 var items = TestEnv.Field<ListBox>(form, "listLog").Items;
                 log = new string[items.Count];
                 items.CopyTo(log, 0);
                 form.Close();
             });
-            Assert.Equal("/exec \"$CM_HOME/cet/runtime/boot/boot.cm\" /clean /prop launch cet.designer /prop factoryReset true /prop diagnosticMode true", launchArgs);
             Assert.Contains(log, line => line.Contains("* Killing locking processes.."));
-            Assert.Contains(log, line => line.Contains("Could not start CETLaunch, file not found"));
+            Assert.Contains(log, line => line.Contains("Starting CETLaunch found at path: "));
+            Assert.False(Directory.Exists(Path.Combine(writeFolder, "Application")));
+
+            string launched = Path.Combine(bin, "CETLaunch.log");
+            Assert.True(TestEnv.WaitForFile(launched, 30000));
+            Assert.Equal(new[] { "/exec", "$CM_HOME/cet/runtime/boot/boot.cm", "/clean", "/prop", "launch", "cet.designer",
+                "/prop", "factoryReset", "true", "/prop", "diagnosticMode", "true" }, File.ReadAllLines(launched).Skip(1));
         }
     }
 

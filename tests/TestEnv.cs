@@ -22,7 +22,7 @@ namespace Mitavan.Tests
 
         static TestEnv()
         {
-            // The stand-ins for cmd, msiexec, sc and xdg-open come first on PATH.
+            // The stand-ins for cmd, msiexec and sc come first on PATH.
             Environment.SetEnvironmentVariable("PATH", Stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
         }
 
@@ -33,13 +33,14 @@ namespace Mitavan.Tests
 
         /// <summary>
         /// Registers a stand-in installed instance of a fresh version id through
-        /// stubs/register-instance.sh; returns its runtime bin folder.
+        /// stubs/register-instance.sh, in an install folder named after the version id as
+        /// InstalledInstance.GetCurrentVersionId reads it; returns its runtime bin folder.
         /// </summary>
         public static string RegisterInstance(out string versionId, out string installGuid)
         {
             versionId = "v" + Guid.NewGuid().ToString("N").Substring(0, 8);
             installGuid = "{" + Guid.NewGuid() + "}";
-            string location = Path.Combine(NewDir("install"), "CET " + versionId);
+            string location = Path.Combine(NewDir("install"), versionId);
             Run(Path.Combine(Stubs, "register-instance.sh"), versionId, installGuid, location);
             return Path.Combine(location, "cet.runtime", "bin");
         }

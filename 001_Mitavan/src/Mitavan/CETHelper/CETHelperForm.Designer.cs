@@ -67,7 +67,7 @@ namespace Mitavan.CETHelper
             this.checkStartDesigner.Name = "checkStartDesigner";
             this.checkStartDesigner.Size = new System.Drawing.Size(250, 17);
             this.checkStartDesigner.TabIndex = 2;
-            this.checkStartDesigner.Text = "Start CET Designer";
+            this.checkStartDesigner.Text = "Start designer";
             this.checkStartDesigner.UseVisualStyleBackColor = true;
             // 
             // checkCleanStart
