@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using CETHelper.ApplicationLogic;
 using Mitavan.CETHelper;
+using Mitavan.CETLauncher.ApplicationLogic;
 using Xunit;
 
 namespace Mitavan.Tests
@@ -15,7 +16,7 @@ namespace Mitavan.Tests
         {
             string versionId, guid;
             string bin = TestEnv.RegisterInstance(out versionId, out guid);
-            string writeFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CET Data", versionId);
+            string writeFolder = InstalledInstance.GetByVersionId(versionId).GetStartupArguments().GetWriteFolder();
             TestEnv.Write(writeFolder, "data/cet.designer.first-started");
             TestEnv.Write(writeFolder, "Application/old.txt");
             string[] log = null;
@@ -77,7 +78,7 @@ namespace Mitavan.Tests
         {
             string versionId, guid;
             string bin = TestEnv.RegisterInstance(out versionId, out guid);
-            string writeFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CET Data", versionId);
+            string writeFolder = InstalledInstance.GetByVersionId(versionId).GetStartupArguments().GetWriteFolder();
             string patch = Path.Combine(writeFolder, "#sub", "patch1");
             string patchBin = Path.Combine(patch, "Installed_p1", "cet.runtime", "bin");
             Directory.CreateDirectory(Path.Combine(patch, "_installCompleted"));
