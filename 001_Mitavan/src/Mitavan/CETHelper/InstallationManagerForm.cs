@@ -51,7 +51,7 @@ namespace Mitavan.CETHelper
                 if (!String.IsNullOrEmpty(primaryBinDir) && Directory.Exists(primaryBinDir))
                 {
                     oldVersionDir = primaryBinDir;
-                    newVersionDir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
+                    newVersionDir = Path.GetDirectoryName(CETHelperForm.GetCurrentApplicationPath());
                     string helperExePath = Path.Combine(primaryBinDir, "CETHelper.exe");
                     if (File.Exists(helperExePath))
                     {

@@ -283,7 +283,7 @@ namespace Mitavan.CETHelper
         private static bool checkSelfInstall(bool askUser = true)
         {
             // if running self for directly, then offer to replace helpers
-            string codeBase = new System.Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
+            string codeBase = CETHelperForm.GetCurrentApplicationPath();
             string candidateProgramFilesPath1 = Environment.GetEnvironmentVariable("ProgramFiles");
             if (String.IsNullOrEmpty(candidateProgramFilesPath1)) candidateProgramFilesPath1 = "";
             string candidateProgramFilesPath2 = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
