@@ -415,6 +415,8 @@ namespace Mitavan.Utils
 
         #endregion
 
+        // One flush at a time: a synchronous write waits for the worker's flush of its text.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public static void Flush()
         {
             // The flush works on an array returned by FlushValuesToArray, so Flush runs outside
