@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using Mitavan.CETLauncher;
 using Mitavan.CETLauncher.ApplicationLogic;
-using System.Reflection;
 
 namespace Mitavan.CETHelper
 {
