@@ -73,6 +73,20 @@ namespace Mitavan.Tests
             TestEnv.WaitUntil(() => File.ReadAllText(path) == "replaced later", 5000);
             Assert.Equal("replaced later", File.ReadAllText(path));
             Assert.Equal(new[] { "replaced later" }, RobustFile.SafeReadLines(path, 1));
+
+            // Text appended to a pending overwrite follows it; the overwrite still replaces the file.
+            var pending = new RobustFileEnv(path);
+            pending.OverwriteWith("new", Encoding.UTF8);
+            pending.Append(" more", Encoding.UTF8);
+            pending.Flush();
+            Assert.Equal("new more", File.ReadAllText(path));
+
+            // Appends made while the background writer flushes all reach the file.
+            string many = Path.Combine(TestEnv.NewDir("buffered"), "many.txt");
+            for (int i = 0; i < 20000; i++)
+                RobustFile.AppendAllText(many, "x\n", Encoding.UTF8, true);
+            RobustFile.AppendAllText(many, "", Encoding.UTF8);
+            Assert.Equal(20000, File.ReadAllLines(many).Length);
         }
 
         [Fact]
@@ -113,6 +127,7 @@ namespace Mitavan.Tests
             Assert.True(FileUtils.EnsureDirectoryExists(Path.Combine(dir, "new", "file.txt")));
             Assert.True(Directory.Exists(Path.Combine(dir, "new")));
             Assert.False(FileUtils.EnsureDirectoryExists(""));
+            Assert.True(FileUtils.EnsureDirectoryExists("file.txt"));
         }
     }
 
@@ -184,6 +199,8 @@ namespace Mitavan.Tests
             Assert.Equal("broken", rows[0]["Command"]);
             Assert.Contains("InvalidOperationException", (string)rows[0]["StdIn"]);
             Assert.Contains("ErrorsAreQueuedAndMovedIntoTheTable", (string)rows[0]["CodeLocation"]);
+            Assert.Equal("custom", rows[1]["Command"]);
+            Assert.Equal("details", rows[1]["StdIn"]);
         }
 
         [Fact]
@@ -383,6 +400,16 @@ namespace Mitavan.Tests
             Assert.Equal(new[] { 2, 3 }, queue.CopyToArray());
             Assert.Equal(2, queue.Dequeue());
 
+            // Two writers on a full queue never trim the same item twice.
+            var full = new SizeLimitedQueue<int>(0);
+            var writers = Enumerable.Range(0, 2).Select(w => System.Threading.Tasks.Task.Run(() =>
+            {
+                for (int i = 0; i < 100000; i++)
+                    full.Enqueue(i);
+            })).ToArray();
+            System.Threading.Tasks.Task.WaitAll(writers);
+            Assert.Equal(0, full.Count);
+
             var cache = new SizeLimitedCache<string, int>(2);
             cache.AddOrReplace("a", 1);
             cache.AddOrReplace("a", 2);
@@ -489,6 +516,7 @@ namespace Mitavan.Tests
             Assert.Equal(guid, HashUtils.GuidFromShortString(shortGuid));
             Assert.Equal("900150983CD24FB0D6963F7D28E17F72", HashUtils.CreateMD5("abc"));
             Assert.Equal(22, HashUtils.CreateMD5("abc", true).Length);
+            Assert.NotEqual(HashUtils.CreateMD5("ä"), HashUtils.CreateMD5("ö"));
 
             var transform = new DataTransform();
             string id = transform.GenerateId("secret text");

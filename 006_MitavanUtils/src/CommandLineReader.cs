@@ -80,6 +80,9 @@ namespace Mitavan.Utils
                     inBracket = false;
                 }
             }
+            // A bracket opened and never closed still gives its text as the last argument.
+            if (inBracket)
+                argList.Add(currentArg.ToString().TrimEnd(' '));
 
             this.args = argList;
 

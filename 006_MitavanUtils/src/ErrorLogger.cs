@@ -25,7 +25,7 @@ namespace Mitavan.Utils
         /// </summary>
         const int logSizeCap = 5000;
 
-        private static ErrorLogger instance = null;
+        private static ErrorLogger instance = new ErrorLogger();
         public static ErrorLogger Instance { 
             get { 
                 if (instance == null) {
@@ -58,6 +58,7 @@ namespace Mitavan.Utils
         }
 
         public void AddError(string errorMessage, string additionalData) {
+            if (!this.ErrorLoggingEnabled) return;
             var data = new ErrorData() {
                 CustomMessage = errorMessage,
                 AdditionalData = additionalData,
@@ -111,6 +112,9 @@ namespace Mitavan.Utils
                 string message = data.Exception.Message;
                 row["Command"] = message;
                 row["StdIn"] = data.Exception.ToString();
+            } else {
+                row["Command"] = data.CustomMessage;
+                row["StdIn"] = data.AdditionalData;
             }
             row["CodeLocation"] = data.CaughtAt;
             table.Rows.Add(row);

@@ -45,9 +45,9 @@ namespace Mitavan.Utils
             }
             try {
                 string targetFolder = Path.GetDirectoryName(filePath);
-                // Creates the parent folder of a file path, not the path itself; any IO error
-                // gives false.
-                if (!Directory.Exists(targetFolder)) {
+                // Creates the parent folder of a file path, not the path itself; a bare file name
+                // has the current folder, which exists. Any IO error gives false.
+                if (!string.IsNullOrEmpty(targetFolder) && !Directory.Exists(targetFolder)) {
                     Directory.CreateDirectory(targetFolder);
                 }
                 return true;

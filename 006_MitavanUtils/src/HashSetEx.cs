@@ -10,7 +10,7 @@ namespace Mitavan.Utils {
         private Dictionary<T, bool> dict = new Dictionary<T, bool>();
 
         public bool Contains(T val) {
-            return dict.ContainsKey(val);
+            return val != null && dict.ContainsKey(val);
         }
 
         public void Add(T val) {

@@ -31,9 +31,8 @@ namespace Mitavan.Utils
             // Use input string to calculate MD5 hash
             using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
             {
-                // Uses ASCII, so non-ASCII characters become '?' and different inputs can hash the
-                // same.
-                byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(input);
+                // Hashes the UTF-8 bytes, which are the ASCII bytes for ASCII text.
+                byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
                 byte[] hashBytes = md5.ComputeHash(inputBytes);
                 if (shortHash)
                 {

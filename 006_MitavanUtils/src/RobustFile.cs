@@ -46,14 +46,12 @@ namespace Mitavan.Utils
                 var filePath = Path.Combine(dir, fileName);
                 try
                 {
-                    // The existence check and the write are separate steps, so another process can
-                    // create the same name in between. WriteAllText would then overwrite that file
-                    // rather than fail.
                     if (!File.Exists(filePath))
                     {
-                        // An empty file is written at once so that the name is taken on disk and
+                        // An empty file is created at once so that the name is taken on disk and
                         // the next call with the same second and comment moves on to another name.
-                        File.WriteAllText(filePath, "");
+                        // CreateNew fails if another process took the name since the check.
+                        new FileStream(filePath, FileMode.CreateNew).Dispose();
                         return filePath;
                     }
                 }
@@ -363,9 +361,9 @@ namespace Mitavan.Utils
                         {
                             executablePath = mainModule.FileName;
 
-                            // The path prefix check ignores case, as paths on Windows do. It is a
-                            // plain string prefix, so "C:\App" also matches "C:\AppOther\x.exe".
-                            bool processFileNameIsChildOfInstallationFolder = !String.IsNullOrEmpty(killLockingProcessesBeginningWithPath) && mainModule.FileName.ToLower().StartsWith(killLockingProcessesBeginningWithPath.ToLower());
+                            // The path prefix check ignores case, as paths on Windows do. It ends
+                            // at a backslash, so "C:\App" does not match "C:\AppOther\x.exe".
+                            bool processFileNameIsChildOfInstallationFolder = !String.IsNullOrEmpty(killLockingProcessesBeginningWithPath) && mainModule.FileName.ToLower().StartsWith(killLockingProcessesBeginningWithPath.ToLower().TrimEnd('\\') + "\\");
                             // Name matching uses only the file name of the executable, such as
                             // "tool.exe", through the case-ignoring set.
                             bool processIsInProcessNameList = killLockingProcessWithName != null && killLockingProcessWithName.Contains(Path.GetFileName(executablePath));
@@ -408,6 +406,7 @@ namespace Mitavan.Utils
                 {
                     operationResult.AddWarning("Process '" + executablePath + "' locking file '" + filePath + "' was not killed because it's not under path '" + killLockingProcessesBeginningWithPath + "' (and isn't in the list of process names that are allowed to be killed despite path).");
                 }
+                p.Dispose();
             }
 
             return operationResult;
@@ -420,10 +419,15 @@ namespace Mitavan.Utils
         public static void Flush()
         {
             // The flush works on an array returned by FlushValuesToArray, so Flush runs outside
-            // any dictionary access. A buffer whose write fails is put back with AddIfNew below,
-            // so it is retried by the worker loop, unless newer text for that path has been added
-            // in the meantime.
-            var buffersCopy = buffers.FlushValuesToArray();
+            // any dictionary access. The buffers are taken under the lock that writers hold while
+            // they add text, so no text goes into a buffer once it is taken. A buffer whose write
+            // fails is put back below, so it is retried by the worker loop; text appended for that
+            // path in the meantime follows it.
+            RobustFileEnv[] buffersCopy;
+            lock (buffers)
+            {
+                buffersCopy = buffers.FlushValuesToArray();
+            }
             foreach (var e in buffersCopy)
             {
                 try
@@ -432,7 +436,15 @@ namespace Mitavan.Utils
                 }
                 catch (Exception ex)
                 {
-                    buffers.AddIfNew(e.FilePath, e);
+                    lock (buffers)
+                    {
+                        var newer = buffers.GetValueOrAddDefault(e.FilePath, e);
+                        if (newer != e && newer.AppendToFile)
+                        {
+                            newer.Buffer.Insert(0, e.Buffer.ToString());
+                            newer.AppendToFile = e.AppendToFile;
+                        }
+                    }
                 }
             }
         }
@@ -484,9 +496,12 @@ namespace Mitavan.Utils
         public static void AppendAllText(string filePath, string text, System.Text.Encoding encoding = null, bool async = false)
         {
             // There is one buffer object per path, so text appended before a flush is batched and
-            // written in a single call.
-            var existing = buffers.GetValueOrAddDefault(filePath, new RobustFileEnv(filePath));
-            existing.Append(text, encoding);
+            // written in a single call. The lock keeps Flush from taking the buffer in between.
+            lock (buffers)
+            {
+                var existing = buffers.GetValueOrAddDefault(filePath, new RobustFileEnv(filePath));
+                existing.Append(text, encoding);
+            }
             ensureWorker();
             if (!async)
             {
@@ -498,8 +513,11 @@ namespace Mitavan.Utils
 
         public static void WriteAllText(string filePath, string text, System.Text.Encoding encoding = null, bool async = false)
         {
-            var existing = buffers.GetValueOrAddDefault(filePath, new RobustFileEnv(filePath));
-            existing.OverwriteWith(text, encoding);
+            lock (buffers)
+            {
+                var existing = buffers.GetValueOrAddDefault(filePath, new RobustFileEnv(filePath));
+                existing.OverwriteWith(text, encoding);
+            }
             ensureWorker();
             if (!async)
             {
@@ -1027,13 +1045,13 @@ namespace Mitavan.Utils
         {
             FilePath = filePath;
             Buffer = new StringBuilder();
+            AppendToFile = true;
         }
 
         public void Append(string text, Encoding encoding = null)
         {
-            // Appending sets append mode even after an earlier overwrite in the same buffer. The
-            // pending overwrite text is then appended to the file instead of replacing it.
-            AppendToFile = true;
+            // A new buffer is in append mode. After an earlier overwrite in the same buffer the
+            // text follows the pending overwrite text, which still replaces the file.
             Buffer.Append(text);
             // The last encoding given wins for the whole buffer; null means Encoding.Default at
             // flush time.

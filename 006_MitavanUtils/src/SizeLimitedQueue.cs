@@ -68,15 +68,18 @@ namespace Mitavan.Utils
         }
 
         /// <summary>
-        /// Adding and trimming take the lock separately, so another thread may see more than
-        /// MaxSize items in between. With MaxSize 0, every item is removed right after it is added.
+        /// Adding and trimming hold the lock on this queue, so two writers never trim the same
+        /// excess. With MaxSize 0, every item is removed right after it is added.
         /// </summary>
         public override void Enqueue(T item)
         {
-            base.Enqueue(item);
-            while (Count > MaxSize)
+            lock (this)
             {
-                Dequeue();
+                base.Enqueue(item);
+                while (Count > MaxSize)
+                {
+                    Dequeue();
+                }
             }
         }
 

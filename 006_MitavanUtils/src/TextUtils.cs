@@ -92,11 +92,13 @@ namespace Mitavan.Utils
 
         public static byte[] GetHash(string inputString)
         {
-            System.Security.Cryptography.HashAlgorithm algorithm =
-                System.Security.Cryptography.SHA256.Create();
-            // Hashes the UTF-8 bytes with SHA-256, giving 32 bytes. GetHashString turns them into
-            // 64 uppercase hex characters.
-            return algorithm.ComputeHash(Encoding.UTF8.GetBytes(inputString));
+            using (System.Security.Cryptography.HashAlgorithm algorithm =
+                System.Security.Cryptography.SHA256.Create())
+            {
+                // Hashes the UTF-8 bytes with SHA-256, giving 32 bytes. GetHashString turns them
+                // into 64 uppercase hex characters.
+                return algorithm.ComputeHash(Encoding.UTF8.GetBytes(inputString));
+            }
         }
 
         public static string GetHashString(string inputString)

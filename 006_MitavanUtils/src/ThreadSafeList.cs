@@ -38,9 +38,11 @@ namespace Mitavan.Utils
                 // landed in at that moment.
                 index = internalListMustLock.Count - 1;
             }
-            if (ListChanged != null)
+            // The handlers are read once, so one removed by another thread is still called here.
+            var listChanged = ListChanged;
+            if (listChanged != null)
             {
-                ListChanged(this, new ListChangedEventArgs(ListChangedType.ItemAdded, index));
+                listChanged(this, new ListChangedEventArgs(ListChangedType.ItemAdded, index));
             }
         }
 
@@ -60,9 +62,10 @@ namespace Mitavan.Utils
             }
             if (result)
             {
-                if (ListChanged != null)
+                var listChanged = ListChanged;
+                if (listChanged != null)
                 {
-                    ListChanged(this, new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
+                    listChanged(this, new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
                 }
             }
             return result;

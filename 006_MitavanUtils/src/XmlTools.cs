@@ -100,8 +100,8 @@ namespace Mitavan.Utils
         public static string SerializeToString(object obj, string ns)
         {
             // Writes no declaration and no indentation. The empty prefix always maps to
-            // NamespaceCETDeveloper, whatever ns is. On failure it returns the exception text
-            // rather than throwing.
+            // NamespaceCETDeveloper, whatever ns is. On failure it returns null rather than
+            // throwing.
             try
             {
                 StringBuilder sb = new StringBuilder();
@@ -120,7 +120,7 @@ namespace Mitavan.Utils
             }
             catch (Exception ex)
             {
-                return ex.ToString();
+                return null;
             }
         }
 

@@ -257,8 +257,8 @@ namespace Mitavan.Utils.Data
                 }
 
                 // Starting a new phase closes the open one at the same instant, so back-to-back
-                // phases leave no gap.
-                if (currentTimeTracker != null)
+                // phases leave no gap. A phase already closed by StopTimeTrackers keeps its end.
+                if (currentTimeTracker != null && currentTimeTracker.EndTime == DateTime.MinValue)
                 {
                     currentTimeTracker.EndTime = now;
                     this.lastEnd = now;
