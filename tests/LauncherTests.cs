@@ -66,11 +66,15 @@ namespace Mitavan.Tests
                 Assert.True(TestEnv.WaitForFile(log));
                 string[] lines = File.ReadAllLines(log);
                 Assert.Equal(bin, lines[0].Replace('\\', '/'));
-                // formatPathForCm trims slashes around Windows paths, so the leading one goes here.
-                string expectedDocs = docs.Trim('/') + "/";
+                string expectedDocs = docs + "/";
                 Assert.Equal(new[] { "/prop", "a b", "/exec", "user.cm", "/prop", "launch", "shared.ext", "/prop", "redirectCETDocuments", expectedDocs }, lines.Skip(1));
                 Assert.True(Directory.Exists(docs));
                 Assert.Equal(docs.Replace('/', '\\') + "\\", File.ReadAllText(Path.Combine(instance.GetStartupArguments().GetWriteFolder(), "_redirectCETDocuments.txt")));
+
+                // An application that cannot be started is an error for the caller.
+                File.Delete(Path.Combine(bin, "CETLaunch.exe"));
+                var error = Assert.Throws<Exception>(() => RunLauncher(form => form.Close(), "/versionid=" + versionId));
+                Assert.IsType<System.ComponentModel.Win32Exception>(error.InnerException.InnerException);
             }
             finally
             {
@@ -93,6 +97,9 @@ namespace Mitavan.Tests
             // Caller arguments with /exec or /prop launch replace the settings' own.
             Assert.Equal("/exec a.cm /prop preInstalledRoot \"C:/Root/\"", merged.GetCommandLineArgs(new[] { "/exec a.cm" }));
             Assert.Equal("/prop launch b /exec shared.cm /prop preInstalledRoot \"C:/Root/\"", merged.GetCommandLineArgs(new[] { "/prop launch b" }));
+            // A network share keeps its leading slashes.
+            var share = new CETStartupArguments(instance) { RedirectCETDocumentsFolder = @"\\server\docs\" };
+            Assert.EndsWith(" /prop redirectCETDocuments \"//server/docs/\"", share.GetCommandLineArgs());
         }
 
         [Fact]
@@ -189,6 +196,8 @@ namespace Mitavan.Tests
                 Assert.IsType<ElevatorForm>(form);
                 rows = TestEnv.Field<DataGridView>(form, "gridViewItems").Rows.Count;
                 extension = TestEnv.Field<Label>(form, "labelExtensionName").Text;
+                // Only the commands shown run, though the file changes before OK.
+                File.AppendAllText(Path.Combine(writeFolder, "elevreq_locked.dat"), "ext.mitavan.demo\tdirectoryCreate\t" + Path.Combine(work, "later") + "\t\t\t\n");
                 TestEnv.Field<Button>(form, "buttonOK").PerformClick();
             }, "/versionid=" + versionId, "/requestPermissions", "/promptEvenIfElevated");
 
@@ -196,6 +205,7 @@ namespace Mitavan.Tests
             Assert.Equal("Mitavan", extension);
             Assert.Equal("queued", File.ReadAllText(Path.Combine(newDir, "copy.txt")));
             Assert.False(File.Exists(Path.Combine(writeFolder, "elevreq_ok.dat")));
+            Assert.False(Directory.Exists(Path.Combine(work, "later")));
         }
 
         [Fact]

@@ -310,6 +310,7 @@ namespace Mitavan.CETLauncher
                         {
                             p.WaitForExit();
                         }
+                        p.Dispose();
                     }
                 }
 
@@ -353,7 +354,10 @@ namespace Mitavan.CETLauncher
                         File.Move(commandFilePath, commandFilePathO);
                     }
 
-                    ExecuteCommandsFromFileIfAny(commandFilePathO);
+                    // The commands run are those read and shown when the form opened, whatever
+                    // the file holds now.
+                    executeCommands(itemsToReview);
+                    File.Delete(commandFilePathO);
 
                     return true;
                 }

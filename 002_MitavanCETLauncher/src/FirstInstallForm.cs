@@ -128,12 +128,14 @@ namespace Mitavan.CETLauncher
         /// </summary>
         public static bool FirstInstallCompleted(InstalledInstance instance)
         {
-            FirstInstallForm fif = new FirstInstallForm(instance);
-            if (!fif.FirstInstallCompleted())
+            using (FirstInstallForm fif = new FirstInstallForm(instance))
             {
-                return fif.ShowDialog() == DialogResult.OK;
+                if (!fif.FirstInstallCompleted())
+                {
+                    return fif.ShowDialog() == DialogResult.OK;
+                }
+                return true;
             }
-            return true;
         }
 
         /// <summary>
@@ -179,6 +181,10 @@ namespace Mitavan.CETLauncher
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                closeIfReadyTimer.Dispose();
             }
             base.Dispose(disposing);
         }

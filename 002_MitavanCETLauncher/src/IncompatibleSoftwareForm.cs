@@ -78,11 +78,22 @@ namespace Mitavan.CETLauncher
 
             ProcessStartInfo psi = new ProcessStartInfo("cmd", "/c " + cmd.ToString());
             // The "runas" verb needs shell execution, which is the default on .NET Framework;
-            // declining the prompt makes Process.Start throw, and this handler does not catch it.
+            // declining the prompt makes Process.Start throw, and the dialog stays open.
             psi.Verb = "runas"; // Run as administrator
-            Process process = Process.Start(psi);
+            Process process;
+            try
+            {
+                process = Process.Start(psi);
+            }
+            catch (Win32Exception)
+            {
+                return;
+            }
             // Waits at most five seconds, then reports OK whether or not the processes have ended.
-            process.WaitForExit(5000);
+            using (process)
+            {
+                process.WaitForExit(5000);
+            }
 
             DialogResult = DialogResult.OK;
             Close();
@@ -140,6 +151,7 @@ namespace Mitavan.CETLauncher
 
                     IncompatibleSoftwareForm dialog = new IncompatibleSoftwareForm(sw);
                     DialogResult result = dialog.ShowDialog();
+                    dialog.Dispose();
                     // Any non-OK answer is kept as the overall result, but later dialogs are still
                     // shown; one Cancel is enough to make the whole check return Cancel.
                     if (result != DialogResult.OK)

@@ -59,7 +59,7 @@ namespace Mitavan.CETLauncher
             {
                 // The named mutex lets only one permission request run at a time; a second
                 // launcher gives up after 100 ms instead of showing a second prompt.
-                Mutex mutex = new Mutex(true, "CETLauncherRequestPermissions");
+                Mutex mutex = new Mutex(false, "CETLauncherRequestPermissions");
                 bool ownsMutex = false;
                 try
                 {

@@ -175,15 +175,8 @@ namespace Mitavan.CETLauncher.ApplicationLogic
                 WorkingDirectory = this.LaunchCETDesignerWorkingDir,
                 UseShellExecute = false,
             };
-            // A failed process start is swallowed, so the caller is never told whether the
-            // application started.
-            try
-            {
-                var process = Process.Start(startInfo);
-            }
-            catch (Exception ex)
-            {
-            }
+            // A failed process start throws to the caller.
+            var process = Process.Start(startInfo);
         }
 
         public bool AllShortcutsExist()

@@ -274,12 +274,13 @@ namespace Mitavan.CETLauncher.ApplicationLogic.Data
 
 
 		/// <summary>
-		/// Expands variables, strips surrounding quotes and slashes, then uses forward slashes with
-		/// one trailing slash, e.g. C:\Data\ becomes "C:/Data/".
+		/// Expands variables, strips surrounding quotes and trailing slashes, then uses forward
+		/// slashes with one trailing slash, e.g. C:\Data\ becomes "C:/Data/" and \\server\share
+		/// becomes "//server/share/".
 		/// </summary>
 		string formatPathForCm(string val, bool addDoubleQuotes = true)
 		{
-			val = Environment.ExpandEnvironmentVariables(val ?? "").Trim('"', '\\', '/');
+			val = Environment.ExpandEnvironmentVariables(val ?? "").Trim('"').TrimEnd('\\', '/');
 			val = val.Replace('\\', '/');
 			val += "/";
 
