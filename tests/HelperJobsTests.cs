@@ -118,6 +118,8 @@ namespace Mitavan.Tests
             try
             {
                 RunHelper(form => Assert.True(AnswerMessageBox(form)), "/selfinstall");
+                // A second run keeps the backup of the original helper.
+                RunHelper(form => Assert.True(AnswerMessageBox(form)), "/selfinstall");
             }
             finally
             {
@@ -147,7 +149,7 @@ namespace Mitavan.Tests
             Assert.True(launch.DoCETLaunch);
             Assert.False(launch.DoUninstall);
             Assert.Null(launch.VersionIdOverride);
-            Assert.Equal("/versionid=ab a b /doUninstall", launch.CETLaunchArgs);
+            Assert.Equal("/versionid=ab \"a b\" /doUninstall", launch.CETLaunchArgs);
         }
 
         [Fact]
@@ -257,6 +259,7 @@ namespace Mitavan.Tests
             string target = TestEnv.NewDir("moved");
             string newData = Path.Combine(target, "data", versionId);
             string newDocs = Path.Combine(target, "docs");
+            Environment.SetEnvironmentVariable("MITAVAN_TEST_TARGET", target);
             int step = 0;
             try
             {
@@ -266,14 +269,23 @@ namespace Mitavan.Tests
                     {
                         step = 1;
                         var control = TestEnv.Field<InstallationManagerControl>(form, "installationManagerControl1");
+                        // A version without the launcher hides the button; this one shows it again.
+                        control.VersionId = "none" + versionId;
+                        control.VersionId = versionId;
+                        Assert.True(TestEnv.Field<Button>(control, "btnStartupArguments").Visible);
                         TestEnv.Field<Button>(control, "btnStartupArguments").PerformClick();
                         form.Close();
                     }
                     else if (form is StartupArgumentsEditor && step == 1)
                     {
                         step = 2;
+                        // A data folder not named after the version keeps Save off while another field changes.
+                        TestEnv.Field<Mitavan.CETHelper.Controls.SettingsEditorTextBox>(form, "textCETDataFolder").Text = target;
+                        TestEnv.Field<Mitavan.CETHelper.Controls.SettingsEditorTextBox>(form, "textPreInstalledRoot").Text = target;
+                        Assert.False(TestEnv.Field<Button>(form, "btnSave").Enabled);
+                        TestEnv.Field<Mitavan.CETHelper.Controls.SettingsEditorTextBox>(form, "textPreInstalledRoot").Text = "";
                         TestEnv.Field<Mitavan.CETHelper.Controls.SettingsEditorTextBox>(form, "textExecCodeFile").Text = "edited.cm";
-                        TestEnv.Field<Mitavan.CETHelper.Controls.SettingsEditorTextBox>(form, "textCETDocumentsFolder").Text = newDocs;
+                        TestEnv.Field<Mitavan.CETHelper.Controls.SettingsEditorTextBox>(form, "textCETDocumentsFolder").Text = "%MITAVAN_TEST_TARGET%/docs";
                         TestEnv.Field<CheckBox>(form, "checkCETDataCopyFromCurrent").Checked = true;
                         TestEnv.Field<Button>(form, "btnMoveCETDocumentsFromCurrent").PerformClick();
                         TestEnv.Field<CheckBox>(form, "checkCETDataCopyFromCurrent").Checked = false;
@@ -287,7 +299,7 @@ namespace Mitavan.Tests
 
                 var saved = CETLauncher.ApplicationLogic.Data.CETStartupArguments.LoadFromDisk(instance, false);
                 Assert.Equal("edited.cm", saved.ExecCodeFile);
-                Assert.Equal(newDocs, saved.RedirectCETDocumentsFolder);
+                Assert.Equal("%MITAVAN_TEST_TARGET%/docs", saved.RedirectCETDocumentsFolder);
                 Assert.Equal(newData, saved.RedirectWriteFolder);
                 Assert.False(File.Exists(sharedFile));
                 Assert.True(File.Exists(Path.Combine(newDocs, "drawing.dwg")));
@@ -358,15 +370,46 @@ namespace Mitavan.Tests
             Assert.True(File.Exists(Path.Combine(writeFolder, "data", "cet.designer.first-started")));
             Assert.True(Directory.Exists(Path.Combine(writeFolder, "Installed_1")));
 
+            // A delete that fails, here on a first-started file left in the temp folder, is
+            // reported and the dialog stays open.
+            string leftover = TestEnv.Write(Path.GetTempPath(), "cet.designer.first-started");
+            int messageBoxes = 0;
             try
             {
+                RunHelper(form =>
+                {
+                    if (AnswerMessageBox(form))
+                        messageBoxes++;
+                    else if (messageBoxes == 2)
+                        TestEnv.Field<Button>(form, "btnCancel").PerformClick();
+                    else if (messageBoxes == 0 && TestEnv.Field<bool>(form, "updateCountCompleted"))
+                    {
+                        TestEnv.Field<CheckBox>(form, "checkInstalledExtensions").Checked = false;
+                        TestEnv.Field<Button>(form, "btnDeleteSelected").PerformClick();
+                    }
+                }, "/clearDataOnUninstall", "/versionId=" + versionId);
+                Assert.Equal(2, messageBoxes);
+
                 ClearUserData(versionId, form => TestEnv.Field<Button>(form, "btnCancel").PerformClick());
                 Assert.Equal(-1, Environment.ExitCode);
             }
             finally
             {
+                File.Delete(leftover);
                 Environment.ExitCode = 0;
             }
+
+            // With the data folder redirected to one not made yet, the ticked preferences still go.
+            string other;
+            TestEnv.RegisterInstance(out other, out guid);
+            new CETLauncher.ApplicationLogic.Data.CETStartupArguments(InstalledInstance.GetByVersionId(other)) { RedirectWriteFolder = Path.Combine(TestEnv.NewDir("redirect"), other) }.SaveToDisk(other, false);
+            string preferences = TestEnv.Write(Path.Combine(Personal, "CET Documents", "Preferences", other), "cetRT.xml");
+            ClearUserData(other, form =>
+            {
+                TestEnv.Field<CheckBox>(form, "checkPreferences").Checked = true;
+                TestEnv.Field<Button>(form, "btnDeleteSelected").PerformClick();
+            });
+            Assert.False(File.Exists(preferences));
         }
     }
 }

@@ -27,12 +27,12 @@ namespace CETHelper.ApplicationLogic
       // Remove anything but installed instances..
       static void cleanUpOldInstallDirs(InstallHelperArgs args)
       {
-         // Pruning only runs when the bin path contains the version id. The parent is the text
+         // Pruning only runs when the bin path contains "\<versionId>". The parent is the text
          // before "\<versionId>", e.g. C:\Apps\CET\X\cet.runtime\bin with id X gives C:\Apps\CET.
          string installedRuntimeBinFolder = args.InstalledInstanceData.InstalledRuntimeBinFolder;
 
          // If it contains version Id, we can assume it is installed in standard way, with path containing version Id..
-         if (installedRuntimeBinFolder.Contains(args.VersionId))
+         if (installedRuntimeBinFolder.Contains(@"\" + args.VersionId))
          {
             // Build name of versioned CET dir (where all instances can be installed)..
             string versionedCETDir = installedRuntimeBinFolder.Substring(0, installedRuntimeBinFolder.IndexOf(@"\" + args.VersionId)).TrimEnd(new char[] { '\\' });
@@ -126,8 +126,8 @@ namespace CETHelper.ApplicationLogic
                         if (Directory.GetFiles(dir, "*.*", SearchOption.AllDirectories).Length == 0)
                         {
                            // In Delete mode, a start-menu folder left with no files is removed.
-                           // The desktop folder is never removed.
-                           Directory.Delete(dir);
+                           // The desktop folder is never removed. Empty subfolders go with it.
+                           Directory.Delete(dir, true);
                         }
                      }
                   }

@@ -63,6 +63,7 @@ namespace Mitavan.CETHelper
                 if (BrowseCompleted != null)
                     BrowseCompleted(this, new EventArgs());
             }
+            bwd.Dispose();
         }
     }
 }

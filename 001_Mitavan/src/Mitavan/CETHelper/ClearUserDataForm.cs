@@ -178,7 +178,9 @@ namespace Mitavan.CETHelper {
             List<string> dirs = new List<string>();
 
             // These folders are always listed, even if they do not exist. The callers check
-            // Directory.Exists before using each one.
+            // Directory.Exists before using each one. Without a data folder there are none.
+            if (!Directory.Exists(cetDataFolder)) return dirs;
+
             string subDir = Path.Combine(cetDataFolder, "#sub");
             dirs.Add(subDir);
 
@@ -489,12 +491,16 @@ namespace Mitavan.CETHelper {
         }
 
         private void DeleteWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
-            // This runs on the UI thread once the worker ends. DialogResult OK is set and the
-            // dialog closed only when no cancel was requested; the form runs without a modal
-            // loop, so setting DialogResult alone does not close it.
+            // This runs on the UI thread once the worker ends. A failed delete is shown and the
+            // dialog stays open. DialogResult OK is set and the dialog closed only when no cancel
+            // was requested; the form runs without a modal loop, so setting DialogResult alone
+            // does not close it.
             deleteStatus.SetCompleted(false);
             startStopDelete(false);
-            if (!deleteStatus.CancelRequested) {
+            if (e.Error != null) {
+                MessageBox.Show(e.Error.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            else if (!deleteStatus.CancelRequested) {
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }
@@ -603,13 +609,14 @@ namespace Mitavan.CETHelper {
             status.MaxProgress = filePaths.Count + dirPaths.Count;
 
             // Both first-started files are moved out to the temp folder before anything is
-            // deleted, and moved back once the folders are gone. This keeps them when cached data
-            // is cleared but installed extensions are kept.
+            // deleted, and moved back once the folders are gone or the delete is cancelled. This
+            // keeps them when cached data is cleared but installed extensions are kept.
             moveExtensionStartedFilesIfNecessary(false);
 
             // Delete files
             foreach (string filePath in filePaths) {
                 if (status.CancelRequested) {
+                    moveExtensionStartedFilesIfNecessary(true);
                     return;
                 }
                 string relFilePath = filePath;
@@ -634,6 +641,7 @@ namespace Mitavan.CETHelper {
                     continue;
                 }
                 if (status.CancelRequested) {
+                    moveExtensionStartedFilesIfNecessary(true);
                     return;
                 }
                 string relPath = dirPath;
@@ -649,6 +657,7 @@ namespace Mitavan.CETHelper {
                 foreach (string subDir in Directory.GetDirectories(dirPath)) {
                     foreach (string file in Directory.GetFiles(subDir, "*", SearchOption.AllDirectories)) {
                         if (status.CancelRequested) {
+                            moveExtensionStartedFilesIfNecessary(true);
                             return;
                         }
                         string relFilePath = file;
@@ -674,6 +683,7 @@ namespace Mitavan.CETHelper {
                 // Then the folder itself is removed recursively.
                 foreach (string file in Directory.GetFiles(dirPath, "*", SearchOption.AllDirectories)) {
                     if (status.CancelRequested) {
+                        moveExtensionStartedFilesIfNecessary(true);
                         return;
                     }
                     string relFilePath = file;

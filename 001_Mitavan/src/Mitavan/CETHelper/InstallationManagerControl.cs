@@ -104,6 +104,10 @@ namespace Mitavan.CETHelper
             {
                 this.btnStartupArguments.Hide();
             }
+            else
+            {
+                this.btnStartupArguments.Show();
+            }
             this.editInstallInfo.SelectedObject = this.installInfo;
         }
 

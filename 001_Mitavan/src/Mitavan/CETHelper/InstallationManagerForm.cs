@@ -107,6 +107,8 @@ namespace Mitavan.CETHelper
                     // command starts, before the copies have finished. Declining the elevation
                     // prompt throws and is reported in the catch below.
                     Process updateProcess = Process.Start(startInfo);
+                    if (updateProcess != null)
+                        updateProcess.Dispose();
                     panelUpdateHelper.Hide();
                 }
                 catch (System.Exception ex)

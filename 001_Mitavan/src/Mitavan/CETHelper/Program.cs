@@ -235,11 +235,11 @@ namespace Mitavan.CETHelper
                     // that needs to launch CET) - this will give us our /cetlaunch arg
                     StringBuilder sb = new StringBuilder();
                     // Everything after /cetlaunch is joined with single spaces. Arguments that
-                    // contained spaces lose their quoting here.
+                    // contain spaces are quoted again, as they arrived.
                     for(int j=i+1; j<args.Length; j++)
                     {
                         if (sb.Length > 0) sb.Append(' ');
-                        sb.Append(args[j]);
+                        sb.Append(args[j].Contains(" ") ? '"' + args[j] + '"' : args[j]);
                     }
 
                     result.DoCETLaunch = true;
@@ -261,11 +261,11 @@ namespace Mitavan.CETHelper
                     result.ShowDialog = false;
                     result.DoUninstall = true;
                 }
-                else if (argLower.ToLower().StartsWith(installIdPrefixLower) && argLower.Length > installIdPrefixLower.Length + 1)
+                else if (argLower.ToLower().StartsWith(installIdPrefixLower) && argLower.Length > installIdPrefixLower.Length)
                 {
                     result.InstallId = argLower.Substring(argLower.IndexOf('=') + 1);
                 }
-                else if (argLower.ToLower().StartsWith(versionIdPrefixLower) && argLower.Length > versionIdPrefixLower.Length + 1)
+                else if (argLower.ToLower().StartsWith(versionIdPrefixLower) && argLower.Length > versionIdPrefixLower.Length)
                 {
                     result.VersionIdOverride = argLower.Substring(argLower.IndexOf('=') + 1);
                 }
@@ -337,11 +337,11 @@ namespace Mitavan.CETHelper
                         try
                         {
                             string helperLocOld = loc + ".old";
-                            // The .old backup is refreshed only when its timestamp differs from
-                            // the current file. File.Copy keeps the source timestamp, so a second
-                            // patch run does not overwrite the backup with an already patched
-                            // copy.
-                            if (!File.Exists(helperLocOld) || new FileInfo(helperLocOld).LastWriteTime != new FileInfo(loc).LastWriteTime)
+                            // The .old backup is refreshed only when the current file's timestamp
+                            // differs from this helper's. File.Copy keeps the source timestamp, so
+                            // a second patch run does not overwrite the backup with an already
+                            // patched copy.
+                            if (!File.Exists(helperLocOld) || new FileInfo(codeBase).LastWriteTime != new FileInfo(loc).LastWriteTime)
                             {
                                 File.Copy(loc, helperLocOld, true);
                             }

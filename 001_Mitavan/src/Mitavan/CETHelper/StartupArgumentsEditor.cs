@@ -86,6 +86,16 @@ namespace Mitavan.CETHelper
             updatePreInstalledButtonsVisibility();
             updateCETFolderButtonsVisibility();
 
+            validateFolders();
+        }
+
+        /// <summary>
+        /// Each folder check only disables Save, so Save is enabled first and stays disabled while
+        /// any field has an error.
+        /// </summary>
+        private void validateFolders()
+        {
+            btnSave.Enabled = true;
             validateCETDocumentsFolder();
             validateCETDataFolder();
             validatePreInstalledRootFolder();
@@ -145,11 +155,14 @@ namespace Mitavan.CETHelper
         /// Adds an Allow rule for the Everyone SID on the folder. ContainerInherit and
         /// ObjectInherit with NoPropagateInherit mean only the folder's direct subfolders and files
         /// inherit the rule, not deeper levels. Exceptions from reading or writing the ACL are not
-        /// caught here, and the result is always true.
+        /// caught here. The result is false when the folder was never made, e.g. after a cancelled
+        /// move, and true otherwise.
         /// </summary>
         private bool grantAccessToAll(string dirPath, FileSystemRights accessRights)
         {
             System.IO.DirectoryInfo dInfo = new System.IO.DirectoryInfo(dirPath);
+            if (!dInfo.Exists)
+                return false;
             DirectorySecurity dSecurity = dInfo.GetAccessControl();
             dSecurity.AddAccessRule(new FileSystemAccessRule(
                 new SecurityIdentifier(WellKnownSidType.WorldSid, null),
@@ -309,10 +322,10 @@ namespace Mitavan.CETHelper
             if (textBox.Text == (textBox.DefaultValue ?? ""))
                 return false;
 
-            // The entered text is used as typed, without expanding environment variables. The
+            // Environment variables in the entered text are expanded, as the launcher does. The
             // whole default folder becomes the target folder itself.
             string sourceFolderPath = textBox.DefaultValue;
-            string targetFolderPath = textBox.Text;
+            string targetFolderPath = Environment.ExpandEnvironmentVariables(textBox.Text);
             if (!string.IsNullOrEmpty(sourceFolderPath) && System.IO.Directory.Exists(sourceFolderPath))
             {
                 if (copy)
@@ -381,13 +394,13 @@ namespace Mitavan.CETHelper
 
         private void TextCETDocumentsFolder_TextChanged(object sender, EventArgs e)
         {
-            validateCETDocumentsFolder();
+            validateFolders();
             updateCETFolderButtonsVisibility();
         }
 
         private void TextCETDataFolder_TextChanged(object sender, EventArgs e)
         {
-            validateCETDataFolder();
+            validateFolders();
             updateCETFolderButtonsVisibility();
         }
 
@@ -414,9 +427,8 @@ namespace Mitavan.CETHelper
         }
 
         /// <summary>
-        /// validateFolder runs first and sets the label, colour and Save state. The checks below
-        /// can only add errors afterwards, so reversing this order would let validateFolder clear
-        /// them.
+        /// validateFolder runs first and sets the label and colour. The checks below can only add
+        /// errors afterwards, so reversing this order would let validateFolder clear them.
         /// </summary>
         private void validateCETDataFolder()
         {
@@ -459,7 +471,7 @@ namespace Mitavan.CETHelper
         }
 
         /// <summary>
-        /// A network drive sets only foundProblem. The warning is shown but Save stays enabled. An
+        /// A network drive sets only foundProblem. The warning is shown but Save is not disabled. An
         /// empty path passes only when allowEmpty is set; otherwise it fails in the FileInfo step
         /// and counts as invalid.
         /// </summary>
@@ -528,20 +540,21 @@ namespace Mitavan.CETHelper
             // disappear.
             errorLabel.Visible = foundProblem;
 
-            saveButton.Enabled = !error;
+            if (error)
+                saveButton.Enabled = false;
 
 
         }
 
         private void TextPreInstalledRoot_TextChanged(object sender, EventArgs e)
         {
-            validatePreInstalledRootFolder();
+            validateFolders();
             updatePreInstalledButtonsVisibility();
         }
 
         private void TextPreInstalledCatalogues_TextChanged(object sender, EventArgs e)
         {
-            validatePreInstalledCataloguesFolder();
+            validateFolders();
             updatePreInstalledButtonsVisibility();
         }
 

@@ -185,7 +185,7 @@ namespace CETHelper.ApplicationLogic.Workers
 			// Check if using MitavanUpdateService, this code is locked to a specific executable name, so we're using the real ExeName without extensions instead..
 			cmdFileContentSB.AppendLine(@"for /f ""tokens=1"" %%A in ('tasklist ^| findstr MitavanUpdateService') do net stop %%~nA");
 
-			cmdFileContentSB.AppendLine("cd \"" + Host.Args.InstalledInstanceData.InstalledRuntimeBinFolder + "\"");
+			cmdFileContentSB.AppendLine("cd /d \"" + Host.Args.InstalledInstanceData.InstalledRuntimeBinFolder + "\"");
 			cmdFileContentSB.AppendLine("cetservice -i");
 			cmdFileContentSB.AppendLine("cetservice -s");
 			cmdFileContentSB.AppendLine("MitavanLicenseServiceInstaller /silent");

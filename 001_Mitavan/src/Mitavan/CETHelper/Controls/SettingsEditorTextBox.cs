@@ -80,15 +80,18 @@ namespace Mitavan.CETHelper.Controls
         {
             get
             {
-                return browseButton1.Visible;
+                return hasBrowseFolderButton;
             }
             set
             {
                 // Toggling the button also resizes the editor panel, so the two must stay in step.
+                // The value is kept, since the button reads as hidden until the control is shown.
+                hasBrowseFolderButton = value;
                 browseButton1.Visible = value;
                 updateBrowseButton();
             } 
         }
+        bool hasBrowseFolderButton = true;
 
         /// <summary>
         /// Get/Set the associated label for this editor field; used for coloration and enabled/disabled state.
@@ -303,7 +306,7 @@ namespace Mitavan.CETHelper.Controls
             // the location and the size of the editor panel.  Setting the location of the panel to (0,0) in
             // the code below fits the button into place appearance-wise; but doing it this way lets us
             // programmatically fit these panels based on whether they are enabled and visible.
-            if (browseButton1.Visible)
+            if (hasBrowseFolderButton)
             {
                 // Example: at the designer width of 400 this gives a 370-pixel panel that leaves
                 // room for the 26-pixel button.

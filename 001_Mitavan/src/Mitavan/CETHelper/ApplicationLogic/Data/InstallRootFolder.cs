@@ -167,7 +167,8 @@ namespace Mitavan.CETHelper.ApplicationLogic.Data
             // Find the snapshot folder, if any.
             findSnapshot();
 
-            // Install Session Folders...
+            // Install Session Folders, which register the redir folders anew...
+            RedirFolders.Clear();
             List<InstallSessionFolder> sessions = new List<InstallSessionFolder>();
             if (Directory.Exists(FolderPath))
             {
