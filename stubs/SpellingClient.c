@@ -160,7 +160,7 @@ bool GetSupportedLanguages(unit *buffer, int len)
 }
 
 /* Checks one word; every buffer is written on every call, never past BUFFER_UNITS units. */
-int CheckSpelling(const unit *word, const unit *tag, unit *correctiveAction, unit *suggestions, unit *replacement, unit *indices)
+bool CheckSpelling(const unit *word, const unit *tag, unit *correctiveAction, unit *suggestions, unit *replacement, unit *indices)
 {
     struct language *language = find_language(tag);
     size_t length = unit_length(word);

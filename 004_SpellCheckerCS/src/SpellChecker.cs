@@ -74,6 +74,7 @@ class SpellChecker
     private StringBuilder indices_ = new StringBuilder(1024);
 
     [DllImport("SpellingClient.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl, EntryPoint = "CheckSpelling")]
+    [return: MarshalAs(UnmanagedType.I1)]
     private static extern bool CheckSpelling(string word, string languageTag, StringBuilder correctiveAction, StringBuilder suggestions, StringBuilder replacement, StringBuilder indices);
 
     [DllImport("SpellingClient.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl, EntryPoint = "AddWord")]
