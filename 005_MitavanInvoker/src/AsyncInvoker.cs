@@ -20,7 +20,7 @@ namespace Mitavan.Invoker
 		
 		NetObj netObjHost;
 		NetObj netObjTarget;
-		int lastStatus = NOT_FINISHED;
+		volatile int lastStatus = NOT_FINISHED;
 		
 		public AsyncInvoker()
 		{
@@ -94,13 +94,14 @@ namespace Mitavan.Invoker
 			
 			if(!string.IsNullOrEmpty(progId))
 			{
-				lastStatus = netObjHost.CreateByProgId(progId);
-				// netObjTarget is written only after lastStatus, so a caller polling HasFinished
-				// may briefly see a finished status with no object yet.
-				if(lastStatus == 0)
+				int status = netObjHost.CreateByProgId(progId);
+				// netObjTarget is written before lastStatus, so a caller that sees a finished
+				// status also sees the created object.
+				if(status == 0)
 				{
 					netObjTarget = netObjHost.ReturnObj();
 				}
+				lastStatus = status;
 			}
 		}
 	}

@@ -72,10 +72,9 @@ namespace Mitavan.Invoker
 		public int SetCulture(string cultureId)
 		{
 			return wrapCall(() => {
-			                	// Calling SetCulture twice overwrites the saved culture, so
-			                	// Dispose then restores the first override rather than the
-			                	// original.
-			                	currentCulture = Thread.CurrentThread.CurrentCulture;
+			                	// Only the first call saves the culture, so Dispose restores the
+			                	// original one.
+			                	if(currentCulture == null) currentCulture = Thread.CurrentThread.CurrentCulture;
 			                	Thread.CurrentThread.CurrentCulture = new CultureInfo(cultureId);
 			                });
 		}

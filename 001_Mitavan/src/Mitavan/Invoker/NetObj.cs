@@ -43,8 +43,8 @@ namespace Mitavan.Invoker {
         public int SetCulture(string cultureId) {
             return wrapCall(() => {
                 // The culture in effect before the first change is kept for Dispose to restore;
-                // calling this again overwrites it with the culture set by the previous call.
-                currentCulture = Thread.CurrentThread.CurrentCulture;
+                // calling this again keeps it.
+                if (currentCulture == null) currentCulture = Thread.CurrentThread.CurrentCulture;
                 Thread.CurrentThread.CurrentCulture = new CultureInfo(cultureId);
             });
         }
