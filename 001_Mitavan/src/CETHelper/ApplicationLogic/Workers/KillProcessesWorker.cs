@@ -26,9 +26,10 @@ namespace CETHelper.ApplicationLogic.Workers
 
          bool processKilled = false;
 
-         // Lower-cased paths are compared as prefixes, so the match ignores case.
-         string appDataDirLowered = Args.AppDataDir.ToLower();
-         string programFilesDirLowered = Args.InstalledInstanceData.InstalledRuntimeBinFolder.ToLower();
+         // Lower-cased paths are compared as prefixes, so the match ignores case. Each ends at a
+         // backslash, so a sibling folder whose name starts with the same text does not match.
+         string appDataDirLowered = Args.AppDataDir.ToLower().TrimEnd('\\') + "\\";
+         string programFilesDirLowered = Args.InstalledInstanceData.InstalledRuntimeBinFolder.ToLower().TrimEnd('\\') + "\\";
 
          // Two full passes over the process list. A process killed in the first pass may still be
          // listed in the second, where Kill fails and is ignored.
