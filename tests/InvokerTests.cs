@@ -24,18 +24,21 @@ namespace Mitavan.Tests
             // On Windows Software\Classes always exists; a fresh Mono store lacks it.
             Registry.CurrentUser.CreateSubKey(@"Software\Classes").Close();
             Registry.LocalMachine.CreateSubKey(@"Software\Classes").Close();
-            using (var stale = Registry.CurrentUser.CreateSubKey(@"Software\Classes\CLSID\" + NetObjClsid))
+            // An administrator registers for all users (HKLM), anyone else for the current user only.
+            bool admin = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+            RegistryKey registered = admin ? Registry.LocalMachine : Registry.CurrentUser;
+            (admin ? Registry.CurrentUser : Registry.LocalMachine).DeleteSubKeyTree(@"Software\Classes\Mitavan.Invoker.NetObj", false);
+            using (var stale = registered.CreateSubKey(@"Software\Classes\CLSID\" + NetObjClsid))
                 stale.SetValue("Stale", "from an earlier registration");
 
             string invoker = new Uri(typeof(NetObj).Assembly.CodeBase).LocalPath;
             Register("/register", invoker);
 
-            bool admin = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
             foreach (var root in new[] { Registry.CurrentUser, Registry.LocalMachine })
             {
                 using (var classKey = root.OpenSubKey(@"Software\Classes\Mitavan.Invoker.NetObj"))
                 {
-                    if (root == Registry.LocalMachine && !admin)
+                    if (root != registered)
                     {
                         Assert.Null(classKey);
                         continue;
@@ -62,7 +65,7 @@ namespace Mitavan.Tests
                         Assert.NotNull(category);
                 }
             }
-            using (var asyncInvoker = Registry.CurrentUser.OpenSubKey(@"Software\Classes\Mitavan.Invoker.AsyncInvoker"))
+            using (var asyncInvoker = registered.OpenSubKey(@"Software\Classes\Mitavan.Invoker.AsyncInvoker"))
                 Assert.NotNull(asyncInvoker);
         }
     }

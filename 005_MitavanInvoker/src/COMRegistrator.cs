@@ -63,8 +63,8 @@ namespace Mitavan.Invoker
 		/// </summary>
 		public void RegisterCOMVisibleTypes(System.Reflection.Assembly assembly)
 		{
-			// One failing type aborts the remaining types; the exception is logged rather than
-			// rethrown, so a caller's own catch never sees it.
+			// One failing type aborts the remaining types; the exception is logged and rethrown,
+			// so the caller learns that the registration failed.
 			try
 			{
 				foreach(var type in assembly.GetTypes())
@@ -79,6 +79,7 @@ namespace Mitavan.Invoker
 			catch(Exception ex)
 			{
 				Console.Error.WriteLine("Error COM-registering types from assembly: " + ex.ToString());
+				throw;
 			}
 		}
 		

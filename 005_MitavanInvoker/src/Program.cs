@@ -50,6 +50,7 @@ namespace Mitavan.Invoker
 						if(currentAssembly != null)
 						{
 							// register in HKLM (for all users) or HKCU (for current user only)?
+							bool registeredForAllUsers = false;
 							if(isAdministrator())
 							{
 								// the inner try-catch is for catching if the HKLM-registering did go wrong for
@@ -58,6 +59,7 @@ namespace Mitavan.Invoker
 								{
 									registrator.RegistryRootKey = Registry.LocalMachine;
 									registrator.RegisterCOMVisibleTypes(currentAssembly);
+									registeredForAllUsers = true;
 								}
 								catch(Exception)
 								{
@@ -65,8 +67,11 @@ namespace Mitavan.Invoker
 								}
 							}
 							
-							registrator.RegistryRootKey = Registry.CurrentUser;
-							registrator.RegisterCOMVisibleTypes(currentAssembly);
+							if(!registeredForAllUsers)
+							{
+								registrator.RegistryRootKey = Registry.CurrentUser;
+								registrator.RegisterCOMVisibleTypes(currentAssembly);
+							}
 						}
 					}
 				}
