@@ -28,7 +28,7 @@ namespace Mitavan.CETHelper {
                 if (startupArguments != null) {
                     writeFolder = startupArguments.GetWriteFolder();
                     cetDataFolder = writeFolder;
-                    preferencesFolder = currentInstance.GetStartupArguments().GetPreferencesFolder();
+                    preferencesFolder = startupArguments.GetPreferencesFolder();
                     catalogFolder = Path.Combine(writeFolder, "cetCatalog");
                 }
             }
@@ -339,11 +339,10 @@ namespace Mitavan.CETHelper {
                         catalogFilesCount++;
                         catalogDataSizeBytes += (new FileInfo(file)).Length;
                     }
-                    // The loop variable hides the catalogFolder field inside this loop. Files
-                    // directly in the catalog folder are counted above, and subfolders are counted
-                    // recursively here.
-                    foreach (string catalogFolder in Directory.GetDirectories(catalogFolder, "*", SearchOption.TopDirectoryOnly)) {
-                        foreach (string file in Directory.GetFiles(catalogFolder, "*", SearchOption.AllDirectories)) {
+                    // Files directly in the catalog folder are counted above, and subfolders are
+                    // counted recursively here.
+                    foreach (string catalogSubFolder in Directory.GetDirectories(catalogFolder, "*", SearchOption.TopDirectoryOnly)) {
+                        foreach (string file in Directory.GetFiles(catalogSubFolder, "*", SearchOption.AllDirectories)) {
                             catalogFilesCount++;
                             catalogDataSizeBytes += (new FileInfo(file)).Length;
                         }

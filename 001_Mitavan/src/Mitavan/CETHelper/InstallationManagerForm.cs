@@ -43,10 +43,10 @@ namespace Mitavan.CETHelper
         /// </summary>
         private void checkIfOldVersionInstalled()
         {
-            InstalledInstance instInst = installationManagerControl1.CurrentInstalledInstance;
-            if (instInst != null)
+            InstalledInstance installedInstance = installationManagerControl1.CurrentInstalledInstance;
+            if (installedInstance != null)
             {
-                string primaryBinDir = instInst.BinFolderInOriginalInstallLocation();
+                string primaryBinDir = installedInstance.BinFolderInOriginalInstallLocation();
                 if (!String.IsNullOrEmpty(primaryBinDir) && Directory.Exists(primaryBinDir))
                 {
                     oldVersionDir = primaryBinDir;
@@ -93,8 +93,6 @@ namespace Mitavan.CETHelper
                         + "\"" + Path.Combine(oldVersionDir, file) + "\""
                         );
                 }
-
-                string copyCommandStr = copyCommand.ToString();
 
                 ProcessStartInfo startInfo = new ProcessStartInfo("cmd", "/c " + copyCommand.ToString());
                 // The "runas" verb takes effect only with UseShellExecute set to true.

@@ -31,7 +31,6 @@ namespace Mitavan.CETHelper
             InstalledInstance instance = helperArgs.InstalledInstanceData;
             if (instance != null)
             {
-                CETStartupArguments args = instance.GetStartupArguments();
                 string pathToNewerVersion = CETHelperForm.GetPathToNewerVersion(helperArgs);
                 // The path comparison ignores case so that the same file reached through
                 // differently cased paths is not relaunched in a loop.
@@ -103,10 +102,10 @@ namespace Mitavan.CETHelper
                     // /deleteShortcutsAndCleanUpInstallDirs or a successful /selfinstall acts;
                     // each returns at once and skips the rest of Main. Their failures are
                     // swallowed, so the exit looks the same either way.
-                    foreach (string arg in args)
+                    foreach (string argOrNull in args)
                     {
-                        string argLower = arg ?? "";
-                        if (String.Compare(argLower, "/updateShortcutNames", true) == 0)
+                        string arg = argOrNull ?? "";
+                        if (String.Compare(arg, "/updateShortcutNames", true) == 0)
                         {
                             try
                             {
@@ -117,7 +116,7 @@ namespace Mitavan.CETHelper
                             }
                             return;
                         }
-                        else if (String.Compare(argLower, "/deleteShortcutsAndCleanUpInstallDirs", true) == 0)
+                        else if (String.Compare(arg, "/deleteShortcutsAndCleanUpInstallDirs", true) == 0)
                         {
                             try
                             {
@@ -128,7 +127,7 @@ namespace Mitavan.CETHelper
                             }
                             return;
                         }
-                        else if (String.Compare(argLower, "/selfinstall", true) == 0)
+                        else if (String.Compare(arg, "/selfinstall", true) == 0)
                         {
                             // If the helper already runs from under Program Files,
                             // checkSelfInstall returns false and the remaining arguments are still
@@ -138,7 +137,7 @@ namespace Mitavan.CETHelper
                                 return;
                             }
                         }
-                        else if (String.Compare(argLower, "/clearDataOnUninstall", true) == 0)
+                        else if (String.Compare(arg, "/clearDataOnUninstall", true) == 0)
                         {
                             helperArgs.ShowUninstallClearDataDialog = true;
                         }
@@ -221,15 +220,15 @@ namespace Mitavan.CETHelper
             string versionIdPrefixLower = "/versionid=";
             for(int i=0; i<args.Length; i++)
             {
-                string argLower = args[i] ?? "";
+                string arg = args[i] ?? "";
 
-                if (String.Compare(argLower, "/cleanUpUserFiles", true) == 0)
+                if (String.Compare(arg, "/cleanUpUserFiles", true) == 0)
                 {
                     result.DoCleanPreferences = true;
                     result.DoCleanLocalAppData = true;
                     result.ShowDialog = false;
                 }
-                else if (String.Compare(argLower, "/cetlaunch", true) == 0)
+                else if (String.Compare(arg, "/cetlaunch", true) == 0)
                 {
                     // assume the rest of the params should be passed to the child process (i.e. the launcher
                     // that needs to launch CET) - this will give us our /cetlaunch arg
@@ -247,27 +246,27 @@ namespace Mitavan.CETHelper
                     result.ShowDialog = false;
                     break; // break out of loop because we don't want to process any more args here - we just want them to get passed on to the child process
                 }
-                else if (String.Compare(argLower, "/showInstallManager", true) == 0)
+                else if (String.Compare(arg, "/showInstallManager", true) == 0)
                 {
                     result.ShowDialog = false;
                     result.ShowInstallManager = true;
                 }
-                else if (String.Compare(argLower, "/stayOnVersion", true) == 0)
+                else if (String.Compare(arg, "/stayOnVersion", true) == 0)
                 {
                     result.StayOnInstallHelperVersion = true;
                 }
-                else if (String.Compare(argLower, "/doUninstall", true) == 0)
+                else if (String.Compare(arg, "/doUninstall", true) == 0)
                 {
                     result.ShowDialog = false;
                     result.DoUninstall = true;
                 }
-                else if (argLower.ToLower().StartsWith(installIdPrefixLower) && argLower.Length > installIdPrefixLower.Length)
+                else if (arg.ToLower().StartsWith(installIdPrefixLower) && arg.Length > installIdPrefixLower.Length)
                 {
-                    result.InstallId = argLower.Substring(argLower.IndexOf('=') + 1);
+                    result.InstallId = arg.Substring(arg.IndexOf('=') + 1);
                 }
-                else if (argLower.ToLower().StartsWith(versionIdPrefixLower) && argLower.Length > versionIdPrefixLower.Length)
+                else if (arg.ToLower().StartsWith(versionIdPrefixLower) && arg.Length > versionIdPrefixLower.Length)
                 {
-                    result.VersionIdOverride = argLower.Substring(argLower.IndexOf('=') + 1);
+                    result.VersionIdOverride = arg.Substring(arg.IndexOf('=') + 1);
                 }
             }
 
@@ -282,22 +281,22 @@ namespace Mitavan.CETHelper
         private static bool checkSelfInstall(bool askUser = true)
         {
             // if running self for directly, then offer to replace helpers
-            string codeBase = CETHelperForm.GetCurrentApplicationPath();
+            string currentPath = CETHelperForm.GetCurrentApplicationPath();
             string candidateProgramFilesPath1 = Environment.GetEnvironmentVariable("ProgramFiles");
             if (String.IsNullOrEmpty(candidateProgramFilesPath1)) candidateProgramFilesPath1 = "";
             string candidateProgramFilesPath2 = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
             if (String.IsNullOrEmpty(candidateProgramFilesPath2)) candidateProgramFilesPath2 = "";
             // StartsWith is case-sensitive and ordinal-culture here. An empty ProgramFiles value
             // matches every path, so the method returns false.
-            if (!codeBase.StartsWith(candidateProgramFilesPath1)
-                && (String.IsNullOrEmpty(candidateProgramFilesPath2) || !codeBase.StartsWith(candidateProgramFilesPath2)))
+            if (!currentPath.StartsWith(candidateProgramFilesPath1)
+                && (String.IsNullOrEmpty(candidateProgramFilesPath2) || !currentPath.StartsWith(candidateProgramFilesPath2)))
             {
                 if (askUser)
                 {
                     string msg = "Do you want to update CET Install Helper on this machine?";
                     if (MessageBox.Show(msg, "", MessageBoxButtons.YesNo) == DialogResult.Yes)
                     {
-                        ProcessStartInfo startInfo = new ProcessStartInfo(codeBase, "/selfinstall");
+                        ProcessStartInfo startInfo = new ProcessStartInfo(currentPath, "/selfinstall");
                         startInfo.Verb = "runas";
                         Process.Start(startInfo);
                         return true;
@@ -341,12 +340,12 @@ namespace Mitavan.CETHelper
                             // differs from this helper's. File.Copy keeps the source timestamp, so
                             // a second patch run does not overwrite the backup with an already
                             // patched copy.
-                            if (!File.Exists(helperLocOld) || new FileInfo(codeBase).LastWriteTime != new FileInfo(loc).LastWriteTime)
+                            if (!File.Exists(helperLocOld) || new FileInfo(currentPath).LastWriteTime != new FileInfo(loc).LastWriteTime)
                             {
                                 File.Copy(loc, helperLocOld, true);
                             }
 
-                            File.Copy(codeBase, loc, true);
+                            File.Copy(currentPath, loc, true);
                             replaced.Add(loc);
                         }
                         catch (System.Exception ex)

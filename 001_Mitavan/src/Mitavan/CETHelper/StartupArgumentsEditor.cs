@@ -141,7 +141,7 @@ namespace Mitavan.CETHelper
                 }
                 else
                 {
-                    // No custom values, ensure mitavantion file is deleted
+                    // No custom values, ensure configuration file is deleted
                     string filePath = CETStartupArguments.GetStartupArgumentsFilePath(InstanceData.VersionID, allUsers);
                     if (System.IO.File.Exists(filePath))
                         Microsoft.VisualBasic.FileIO.FileSystem.DeleteFile(filePath);

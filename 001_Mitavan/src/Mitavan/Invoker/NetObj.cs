@@ -239,8 +239,7 @@ namespace Mitavan.Invoker {
                     // releases COM objects reached through this object; a result already wrapped
                     // is kept as it is.
                     if (lastReturnVal != null && !(lastReturnVal is NetObj)) {
-                        var result = wrapInNetObj(lastReturnVal);
-                        lastReturnVal = result;
+                        lastReturnVal = wrapInNetObj(lastReturnVal);
                     }
                 } catch (Exception ex) {
                     lastError = getErrorRecursive(ex);

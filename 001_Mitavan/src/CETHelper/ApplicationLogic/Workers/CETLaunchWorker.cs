@@ -84,7 +84,7 @@ namespace CETHelper.ApplicationLogic.Workers
 
 				// First, clean up files so that write access is granted for as many files and folders as possible..
 				List<string> files = new List<string>();
-				HashSet<string> delearlyStillRunningProcessNames = new HashSet<string>();
+				HashSet<string> stillRunningProcessNames = new HashSet<string>();
 				DirSearch(path, ref files);
 
 				bool deletedAllFiles = true;
@@ -113,7 +113,7 @@ namespace CETHelper.ApplicationLogic.Workers
 							{
 								i++;
 								WriteToLog(" " + i + ": " + proc.ProcessName);
-								delearlyStillRunningProcessNames.Add(proc.ProcessName);
+								stillRunningProcessNames.Add(proc.ProcessName);
 							}
 						}
 					}
@@ -127,10 +127,10 @@ namespace CETHelper.ApplicationLogic.Workers
 				else
 				{
 					string exeMessageBoxMessage;
-					if (delearlyStillRunningProcessNames.Count > 0)
+					if (stillRunningProcessNames.Count > 0)
 					{
 						exeMessageBoxMessage = "The following processes are preventing some files from being deleted.\nPlease close these processes and try again.\n\n";
-						foreach (string procName in delearlyStillRunningProcessNames)
+						foreach (string procName in stillRunningProcessNames)
 						{
 							exeMessageBoxMessage += "  " + procName + "\n";
 						}
@@ -165,9 +165,9 @@ namespace CETHelper.ApplicationLogic.Workers
 		public bool CETServiceIsRunning()
 		{
 			// True if any process named "cetservice" is running.
-			var msdeloyProcesses = Process.GetProcessesByName("cetservice");
+			var cetServiceProcesses = Process.GetProcessesByName("cetservice");
 
-			return msdeloyProcesses.Length > 0;
+			return cetServiceProcesses.Length > 0;
 		}
 
 		/// <summary>

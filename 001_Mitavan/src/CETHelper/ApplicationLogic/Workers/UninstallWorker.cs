@@ -25,7 +25,7 @@ namespace CETHelper.ApplicationLogic.Workers
 				stopCETServiceProcess.WaitForExit(5000);
 
 				WriteToLog("Uninstalling CETService");
-				Process deleteCETServiceProcess = Process.Start("sc", "delete CETService");
+				Process.Start("sc", "delete CETService");
 			}
 			catch (Exception ex)
 			{

@@ -38,8 +38,7 @@ namespace Mitavan.CETHelper.ApplicationLogic
         /// </summary>
         List<InstalledExtensionFolder> getAllExtensionFolders()
         {
-            List<InstalledExtensionFolder> lrt = new List<InstalledExtensionFolder>();
-            return lrt;
+            return new List<InstalledExtensionFolder>();
         }
 
         /// <summary>
@@ -47,8 +46,7 @@ namespace Mitavan.CETHelper.ApplicationLogic
         /// </summary>
         List<InstallSessionFolder> getAllInstallSessionDirs()
         {
-            List<InstallSessionFolder> lrt = new List<InstallSessionFolder>();
-            return lrt;
+            return new List<InstallSessionFolder>();
         }
 
         /// <summary>
@@ -56,8 +54,7 @@ namespace Mitavan.CETHelper.ApplicationLogic
         /// </summary>
         List<InstallRootFolder> getAllInstallRootFolders()
         {
-            List<InstallRootFolder> lrt = new List<InstallRootFolder>();
-            return lrt;
+            return new List<InstallRootFolder>();
         }
 
 

@@ -100,13 +100,13 @@ namespace Mitavan.CETHelper.ApplicationLogic.Data
 
         public override List<InstalledExtensionFolder> GetAllExtensions()
         {
-            List<InstalledExtensionFolder> lrt = new List<InstalledExtensionFolder>();
+            List<InstalledExtensionFolder> extensions = new List<InstalledExtensionFolder>();
             foreach (InstallRootFolder irf in InstallRootFolders)
             {
-                lrt.AddRange(irf.GetAllExtensions());
+                extensions.AddRange(irf.GetAllExtensions());
             }
 
-            return lrt;
+            return extensions;
         }
     }
 }

@@ -236,12 +236,12 @@ namespace Mitavan.CETHelper.ApplicationLogic.Data
 
         public override List<InstalledExtensionFolder> GetAllExtensions()
         {
-            List<InstalledExtensionFolder> lrt = new List<InstalledExtensionFolder>();
+            List<InstalledExtensionFolder> extensions = new List<InstalledExtensionFolder>();
             foreach (InstallSessionFolder isf in InstallSessions)
             {
-                lrt.AddRange(isf.GetAllExtensions());
+                extensions.AddRange(isf.GetAllExtensions());
             }
-            return lrt;
+            return extensions;
         }
     }
 }

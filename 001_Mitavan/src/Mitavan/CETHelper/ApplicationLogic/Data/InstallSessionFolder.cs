@@ -45,12 +45,12 @@ namespace Mitavan.CETHelper.ApplicationLogic.Data
 
         public override List<InstalledExtensionFolder> GetAllExtensions()
         {
-            List<InstalledExtensionFolder> lrt = new List<InstalledExtensionFolder>();
+            List<InstalledExtensionFolder> extensions = new List<InstalledExtensionFolder>();
             foreach (InstalledExtensionFolder exFolder in ExtensionFolders)
             {
-                lrt.AddRange(exFolder.GetAllExtensions());
+                extensions.AddRange(exFolder.GetAllExtensions());
             }
-            return lrt;
+            return extensions;
         }
     }
 }

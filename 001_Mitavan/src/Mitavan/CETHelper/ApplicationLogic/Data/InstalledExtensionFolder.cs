@@ -73,10 +73,10 @@ namespace Mitavan.CETHelper.ApplicationLogic.Data
 
         public override List<InstalledExtensionFolder> GetAllExtensions()
         {
-            List<InstalledExtensionFolder> lrt = new List<InstalledExtensionFolder>();
-            lrt.Add(this);
+            List<InstalledExtensionFolder> extensions = new List<InstalledExtensionFolder>();
+            extensions.Add(this);
 
-            return lrt;
+            return extensions;
         }
 
         /// <summary>
