@@ -16,10 +16,10 @@ namespace Mitavan.CETLauncher
                 {
                     if (_hostIcon == null)
                     {
-                        var execP = Application.ExecutablePath;
-                        if (!String.IsNullOrEmpty(execP) && File.Exists(execP))
+                        var executablePath = Application.ExecutablePath;
+                        if (!String.IsNullOrEmpty(executablePath) && File.Exists(executablePath))
                         {
-                            var icon = Icon.ExtractAssociatedIcon(execP);
+                            var icon = Icon.ExtractAssociatedIcon(executablePath);
                             if (icon != null)
                             {
                                 _hostIcon = icon;

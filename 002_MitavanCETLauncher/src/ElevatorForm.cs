@@ -197,12 +197,12 @@ namespace Mitavan.CETLauncher
 
                 uniques.Add(line);
 
-                var elevC = ElevatorCommand.FromLine(line);
+                var elevatorCommand = ElevatorCommand.FromLine(line);
 
-                if (elevC.Command != "servicePing" &&
-                    elevC.Command != "fileSetExecute")
+                if (elevatorCommand.Command != "servicePing" &&
+                    elevatorCommand.Command != "fileSetExecute")
                 {
-                    itemsToReturn.Add(elevC);
+                    itemsToReturn.Add(elevatorCommand);
                 }
             }
 
@@ -287,13 +287,13 @@ namespace Mitavan.CETLauncher
                         break;
 
                     case "fileMove":
-                        var arg33 = item.Arg3 == "replaceExisting" ? "/Y" : "/-Y";
-                        psInfo.Arguments = "/c move " + arg33 + " \"" + item.Arg1 + "\" \"" + item.Arg2 + "\"";
+                        var moveOverwriteSwitch = item.Arg3 == "replaceExisting" ? "/Y" : "/-Y";
+                        psInfo.Arguments = "/c move " + moveOverwriteSwitch + " \"" + item.Arg1 + "\" \"" + item.Arg2 + "\"";
                         break;
 
                     case "fileCopy":
-                        var arg33b = item.Arg3 == "replaceExisting" ? "/Y" : "/-Y";
-                        psInfo.Arguments = "/c copy " + arg33b + " \"" + item.Arg1 + "\" \"" + item.Arg2 + "\"";
+                        var copyOverwriteSwitch = item.Arg3 == "replaceExisting" ? "/Y" : "/-Y";
+                        psInfo.Arguments = "/c copy " + copyOverwriteSwitch + " \"" + item.Arg1 + "\" \"" + item.Arg2 + "\"";
                         break;
 
                     case "fileDelete":
@@ -343,21 +343,21 @@ namespace Mitavan.CETLauncher
                     && Directory.Exists(writeFolder))
                 {
                     var commandFilePath = Path.Combine(writeFolder, COMMAND_FILE_LOCKED_NAME);
-                    var commandFilePathO = Path.Combine(writeFolder, COMMAND_FILE_OK_NAME);
+                    var commandFilePathOk = Path.Combine(writeFolder, COMMAND_FILE_OK_NAME);
 
                     if (File.Exists(commandFilePath))
                     {
-                        if (File.Exists(commandFilePathO))
+                        if (File.Exists(commandFilePathOk))
                         {
-                            File.Delete(commandFilePathO);;
+                            File.Delete(commandFilePathOk);
                         }
-                        File.Move(commandFilePath, commandFilePathO);
+                        File.Move(commandFilePath, commandFilePathOk);
                     }
 
                     // The commands run are those read and shown when the form opened, whatever
                     // the file holds now.
                     executeCommands(itemsToReview);
-                    File.Delete(commandFilePathO);
+                    File.Delete(commandFilePathOk);
 
                     return true;
                 }

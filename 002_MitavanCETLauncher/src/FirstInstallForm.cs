@@ -148,9 +148,9 @@ namespace Mitavan.CETLauncher
             var dict = translations.GetValueOrDefault("welcomeTo");
             if (lang != null && dict != null)
             {
-                var t = dict.GetValueOrDefault(lang);
-                if (t != null)
-                    labelWelcomeToCETDesigner.Text = t;
+                var welcomeText = dict.GetValueOrDefault(lang);
+                if (welcomeText != null)
+                    labelWelcomeToCETDesigner.Text = welcomeText;
             }
         }
 

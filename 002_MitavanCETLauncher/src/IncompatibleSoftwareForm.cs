@@ -69,11 +69,11 @@ namespace Mitavan.CETLauncher
             StringBuilder cmd = new StringBuilder();
             // All kill commands run in one cmd session joined with " & ", so each one runs even if
             // an earlier one fails, and only one elevation prompt is shown.
-            foreach (string c in item.KillCommands)
+            foreach (string killCommand in item.KillCommands)
             {
                 if (cmd.Length > 0)
                     cmd.Append(" & ");
-                cmd.Append(c);
+                cmd.Append(killCommand);
             }
 
             ProcessStartInfo psi = new ProcessStartInfo("cmd", "/c " + cmd.ToString());
@@ -116,30 +116,30 @@ namespace Mitavan.CETLauncher
             // Stays OK when nothing is found or every dialog is answered with Close It or Ignore.
             DialogResult totalDialogResult = DialogResult.OK;
 
-            List<IncompatibleSoftwareInfo> sip_list = new List<IncompatibleSoftwareInfo>();
+            List<IncompatibleSoftwareInfo> knownSoftware = new List<IncompatibleSoftwareInfo>();
 
             // Nahimic has version info details used to check for a compatible installation:
             var nahimic = new IncompatibleSoftwareInfo("Nahimic", "(audio software for gaming, often pre-installed by manufacturers)");
             nahimic.CompatibleVersion = "1.6.5";
             nahimic.AddContains("nahimic");
-            sip_list.Add(nahimic);
+            knownSoftware.Add(nahimic);
 
             try
             {
-                List<string> process_list = IncompatibleSoftwareInfo.GetStartedProcessNames();
-                List<IncompatibleSoftwareInfo> found_list = new List<IncompatibleSoftwareInfo>();
+                List<string> processNames = IncompatibleSoftwareInfo.GetStartedProcessNames();
+                List<IncompatibleSoftwareInfo> foundSoftware = new List<IncompatibleSoftwareInfo>();
 
-                foreach (var sw in sip_list)
+                foreach (var sw in knownSoftware)
                 {
                     // Only software with at least one matching running process is reported; the
                     // same call fills KillCommands used by the "Close It" button.
-                    if (sw.GenerateKillCommandsFromRunningProcesses(process_list))
+                    if (sw.GenerateKillCommandsFromRunningProcesses(processNames))
                     {
-                        found_list.Add(sw);
+                        foundSoftware.Add(sw);
                     }
                 }
 
-                foreach (IncompatibleSoftwareInfo sw in found_list)
+                foreach (IncompatibleSoftwareInfo sw in foundSoftware)
                 {
                     // A dialog is skipped only when the registry shows a Nahimic version at or
                     // above CompatibleVersion; the registry lookup also sets InstalledVersion,

@@ -80,8 +80,8 @@ namespace Mitavan.CETLauncher
                                             {
                                                 // A missing or non-integer MountStatus throws here
                                                 // and ends in the empty catch, which reports ready.
-                                                int MountStatus = (int)mountKey.GetValue("MountStatus");
-                                                if (MountStatus == 1 || MountStatus == 4)
+                                                int mountStatus = (int)mountKey.GetValue("MountStatus");
+                                                if (mountStatus == 1 || mountStatus == 4)
                                                 {
                                                     string displayName = mountName;
                                                     if (mountName == "HomeFolder")

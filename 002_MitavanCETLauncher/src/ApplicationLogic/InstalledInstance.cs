@@ -176,7 +176,7 @@ namespace Mitavan.CETLauncher.ApplicationLogic
                 UseShellExecute = false,
             };
             // A failed process start throws to the caller.
-            var process = Process.Start(startInfo);
+            Process.Start(startInfo);
         }
 
         public bool AllShortcutsExist()
@@ -429,28 +429,26 @@ namespace Mitavan.CETLauncher.ApplicationLogic
 
             // Look for scenario: unpacked launcher in user profile
             var userProfileDataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CET Data").Replace('/', '\\');
-            string asarFolderInProfile = @"\cet.runtime\bin";
+            string runtimeBinFolder = @"\cet.runtime\bin";
             if (exePath.StartsWith(userProfileDataDir, StringComparison.InvariantCultureIgnoreCase))
             {
-                string path1 = exePath.Substring(userProfileDataDir.Length).TrimStart('\\');
-                if (!string.IsNullOrEmpty(path1))
+                string relativePath = exePath.Substring(userProfileDataDir.Length).TrimStart('\\');
+                if (!string.IsNullOrEmpty(relativePath))
                 {
                     // Throws when the exe sits directly in the data folder, because IndexOf then
                     // returns -1.
-                    string id = path1.Substring(0, path1.IndexOf('\\'));
-                    return id;
+                    return relativePath.Substring(0, relativePath.IndexOf('\\'));
                 }
             }
             else
             {
                 // Look for scenario: running from installed runtime
 
-                var asarIndex = exePath.IndexOf(asarFolderInProfile);
-                if (asarIndex >= 0)
+                var runtimeBinIndex = exePath.IndexOf(runtimeBinFolder);
+                if (runtimeBinIndex >= 0)
                 {
-                    var origInstallDir = exePath.Substring(0, asarIndex).TrimEnd('\\');
-                    var result = Path.GetFileName(origInstallDir);
-                    return result;
+                    var origInstallDir = exePath.Substring(0, runtimeBinIndex).TrimEnd('\\');
+                    return Path.GetFileName(origInstallDir);
                 }
 
                 // Try to guess at the known layout

@@ -115,9 +115,7 @@ namespace Mitavan.CETLauncher.ApplicationLogic.Data
 			CETStartupArguments defaultValues = new CETStartupArguments();
 
 			// Return true if any property has been changed from default values
-			bool anyChanged = defaultValues.CopySettingsFrom(this, true);
-
-			return anyChanged;
+			return defaultValues.CopySettingsFrom(this, true);
 		}
 
 
