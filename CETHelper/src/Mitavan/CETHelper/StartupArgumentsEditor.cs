@@ -439,9 +439,9 @@ namespace Mitavan.CETHelper
             string folderPath = (this.textCETDataFolder.Text ?? "").Replace('/', '\\');
             // The limit is on the normalised text before environment variables are expanded. For
             // example, a path of 131 characters is rejected.
-            if (folderPath.Length > 130)
+            if (folderPath.Length > CETStartupArguments.WRITE_FOLDER_PATH_MAX_LENGTH)
             {
-                this.labelCETDataFolderError.Text = "Path to CET Data-folder can be max " + 130 + " characters long.";
+                this.labelCETDataFolderError.Text = "Path to CET Data-folder can be max " + CETStartupArguments.WRITE_FOLDER_PATH_MAX_LENGTH + " characters long.";
                 error = true;
                 foundProblem = true;
             }
