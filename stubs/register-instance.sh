@@ -19,7 +19,7 @@ here=$(cd "$(dirname "$0")" && pwd)
 bin="$location/cet.runtime/bin"
 mkdir -p "$bin"
 cp "$here/CETLaunch.exe" "$bin/"
-for built in "$here/../CETHelper/bin/Debug/net48" "$here/../002_MitavanCETLauncher/bin/Debug/net48"; do
+for built in "$here/../CETHelper/bin/Debug/net48" "$here/../Mitavan.CETLauncher/bin/Debug/net48"; do
     if [ -d "$built" ]; then
         cp "$built"/*.exe "$built"/*.dll "$bin/"
     fi
