@@ -15,7 +15,7 @@ namespace Mitavan.Tests
 
         public SpellCheckerTests()
         {
-            Assert.Equal(0, netObj.LoadAssembly(Path.Combine(TestEnv.RepoRoot, "004_SpellCheckerCS", "bin", "Debug", "net48", "SpellCheckerCS.exe")));
+            Assert.Equal(0, netObj.LoadAssembly(Path.Combine(TestEnv.RepoRoot, "SpellCheckerCS", "bin", "Debug", "net48", "SpellCheckerCS.exe")));
             Assert.Equal(0, netObj.CreateInstance("SpellChecker"));
             checker = netObj.ReturnObj();
         }

@@ -10,7 +10,7 @@ namespace SpellCheckerCS
         [STAThread]
         static void Main()
         {
-            var spellChecker = new SpellChecker();
+            new SpellChecker();
         }
     }
 }
