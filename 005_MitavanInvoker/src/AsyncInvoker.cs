@@ -47,11 +47,11 @@ namespace Mitavan.Invoker
 			reset();
 			try
 			{
-				var backgroundWorker1 = new BackgroundWorker();
+				var backgroundWorker = new BackgroundWorker();
 				
-				backgroundWorker1.DoWork +=
+				backgroundWorker.DoWork +=
 					new System.ComponentModel.DoWorkEventHandler(CreateByProgIdWorker_DoWork);
-				backgroundWorker1.RunWorkerAsync(progId);
+				backgroundWorker.RunWorkerAsync(progId);
 				return true;
 			}
 			catch(Exception)

@@ -23,7 +23,7 @@ namespace Mitavan.Invoker
 		// call destructors
 		void Dispose();
 		
-		// some mitavantion
+		// some configuration
 		int SetCulture(string cultureId);
 		/// <summary>
 		/// An assembly loaded here becomes searchable by CreateInstance and CreateType in every

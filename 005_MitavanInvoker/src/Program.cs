@@ -89,22 +89,22 @@ namespace Mitavan.Invoker
 		/// </summary>
 		static void test2()
 		{
-			using(var ni = new NetObj())
+			using(var netObj = new NetObj())
 			{
-				ni.CreateType("System.IO.File");
-				NetObj nResult = ni.ReturnObj();
-				nResult.AddParamString("c:\\temp\\testwrite.txt");
-				nResult.AddParamString("asdfasdf");
-				nResult.Call("WriteAllText");
+				netObj.CreateType("System.IO.File");
+				NetObj fileType = netObj.ReturnObj();
+				fileType.AddParamString("c:\\temp\\testwrite.txt");
+				fileType.AddParamString("asdfasdf");
+				fileType.Call("WriteAllText");
 				
-				ni.AddParamString("[a-z]");
-				ni.CreateInstance("System.Text.RegularExpressions.Regex");
+				netObj.AddParamString("[a-z]");
+				netObj.CreateInstance("System.Text.RegularExpressions.Regex");
 				
-				var regexObj = ni.ReturnObj();
+				var regexObj = netObj.ReturnObj();
 				regexObj.AddParamString("asdf1234asdf");
 				regexObj.AddParamString("_");
 				regexObj.Call("Replace");
-				var res = regexObj.ReturnString().ToString();
+				var replaced = regexObj.ReturnString();
 			}
 		}
 		
@@ -114,70 +114,70 @@ namespace Mitavan.Invoker
 		/// </summary>
 		void test()
 		{
-			using(var ni = new NetObj())
+			using(var netObj = new NetObj())
 			{
-				ni.SetCulture("en-US");
-				ni.CreateByProgId("Excel.Application");
+				netObj.SetCulture("en-US");
+				netObj.CreateByProgId("Excel.Application");
 				
-				ni.ReturnObj().Call("GetType");
+				netObj.ReturnObj().Call("GetType");
 				
-				NetObj nInt = null;
-				NetObj nArray = null;
-				if(ni.CreateType("System.Int32") == 0)
+				NetObj intType = null;
+				NetObj arrayType = null;
+				if(netObj.CreateType("System.Int32") == 0)
 				{
-					nInt = ni.ReturnObj();
+					intType = netObj.ReturnObj();
 				}
-				if(ni.CreateType("System.Object") == 0)
+				if(netObj.CreateType("System.Object") == 0)
 				{
-					ni.ReturnObj();
+					netObj.ReturnObj();
 				}
-				if(ni.CreateType("System.Array") == 0)
+				if(netObj.CreateType("System.Array") == 0)
 				{
-					nArray = ni.ReturnObj();
+					arrayType = netObj.ReturnObj();
 				}
 				
 				// parameters for "System.Array::CreateInstance"
 				
-				NetObj n1 = null;
-				nArray.AddParamObj(nInt);
-				nArray.AddParamInt(2);
-				if(nArray.Call("CreateInstance") == 0)
+				NetObj lengths = null;
+				arrayType.AddParamObj(intType);
+				arrayType.AddParamInt(2);
+				if(arrayType.Call("CreateInstance") == 0)
 				{
-					n1 = nArray.ReturnObj();
+					lengths = arrayType.ReturnObj();
 				}
 				
-				n1.AddParamInt(10);
-				n1.AddParamInt(0);
-				n1.Call("SetValue");
+				lengths.AddParamInt(10);
+				lengths.AddParamInt(0);
+				lengths.Call("SetValue");
 				
-				n1.AddParamInt(20);
-				n1.AddParamInt(1);
-				n1.Call("SetValue");
+				lengths.AddParamInt(20);
+				lengths.AddParamInt(1);
+				lengths.Call("SetValue");
 
 				
-				NetObj n2 = null;
-				nArray.AddParamObj(nInt);
-				nArray.AddParamInt(2);
-				if(nArray.Call("CreateInstance") == 0)
+				NetObj lowerBounds = null;
+				arrayType.AddParamObj(intType);
+				arrayType.AddParamInt(2);
+				if(arrayType.Call("CreateInstance") == 0)
 				{
-					n2 = nArray.ReturnObj();
+					lowerBounds = arrayType.ReturnObj();
 				}
 				
-				n2.AddParamInt(1);
-				n2.AddParamInt(0);
-				n2.Call("SetValue");
+				lowerBounds.AddParamInt(1);
+				lowerBounds.AddParamInt(0);
+				lowerBounds.Call("SetValue");
 				
-				n2.AddParamInt(1);
-				n2.AddParamInt(1);
-				n2.Call("SetValue");
+				lowerBounds.AddParamInt(1);
+				lowerBounds.AddParamInt(1);
+				lowerBounds.Call("SetValue");
 				
 				
-				nArray.AddParamObj(nInt);
-				nArray.AddParamObj(n1);
-				nArray.AddParamObj(n2);
-				if(nArray.Call("CreateInstance") == 0)
+				arrayType.AddParamObj(intType);
+				arrayType.AddParamObj(lengths);
+				arrayType.AddParamObj(lowerBounds);
+				if(arrayType.Call("CreateInstance") == 0)
 				{
-					var final = nArray.ReturnObj();
+					var array = arrayType.ReturnObj();
 				}
 			}
 		}
