@@ -10,20 +10,18 @@ namespace Mitavan.Utils
     [Guid("2F1D1056-CC6B-43f2-AFEF-9B40927EE7D2")]
     public class DataTransform
     {
-        private static readonly byte[] settings = new byte[] { 0x00, 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x0F };
+        private static readonly byte[] salt = new byte[] { 0x00, 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x0F };
         public string GenerateId(string input)
         {
             using (RijndaelManaged cipher = new RijndaelManaged())
             {
-                // NOTE: if we want to change the generated id...Change the GUID of this class...Or alter the "settings" byte array above
-                Rfc2898DeriveBytes genBytes = new Rfc2898DeriveBytes(this.GetType().GUID.ToString(), settings);
+                // NOTE: if we want to change the generated id...Change the GUID of this class...Or alter the "salt" byte array above
+                Rfc2898DeriveBytes genBytes = new Rfc2898DeriveBytes(this.GetType().GUID.ToString(), salt);
                 cipher.Key = genBytes.GetBytes(32); // 256-bit key
                 cipher.IV = genBytes.GetBytes(16);  // 128-bit i.v.
 
                 // Encode the input.
-                string result = Convert.ToBase64String(generateTransform(input, cipher.Key, cipher.IV));
-
-                return result;
+                return Convert.ToBase64String(encrypt(input, cipher.Key, cipher.IV));
             }
         }
 
@@ -38,13 +36,12 @@ namespace Mitavan.Utils
 
                 using (RijndaelManaged cipher = new RijndaelManaged())
                 {
-                    Rfc2898DeriveBytes genBytes = new Rfc2898DeriveBytes(this.GetType().GUID.ToString(), settings);
+                    Rfc2898DeriveBytes genBytes = new Rfc2898DeriveBytes(this.GetType().GUID.ToString(), salt);
                     cipher.Key = genBytes.GetBytes(32); // 256-bit key
                     cipher.IV = genBytes.GetBytes(16);  // 128-bit i.v.
 
                     // Decode the id.
-                    string result = generateFromTransform(cipherText, cipher.Key, cipher.IV);
-                    return result;
+                    return decrypt(cipherText, cipher.Key, cipher.IV);
                 }
 
             }
@@ -63,7 +60,7 @@ namespace Mitavan.Utils
         /// <param name="key">The secret key (256 bits)</param>
         /// <param name="iv">The initialization vector (128 bits)</param>
         /// <returns>Array of encrypted bytes</returns>
-        private static byte[] generateTransform(string plainText, byte[] key, byte[] iv)
+        private static byte[] encrypt(string plainText, byte[] key, byte[] iv)
         {
             // Create an instance of the cipher with user-specified key and i.v.
             using (RijndaelManaged cipher = new RijndaelManaged())
@@ -96,7 +93,7 @@ namespace Mitavan.Utils
         /// <param name="key">The secret key (256 bits)</param>
         /// <param name="iv">The initialization vector (128 bits)</param>
         /// <returns>The decrypted string</returns>
-        private static string generateFromTransform(byte[] cipherText, byte[] key, byte[] iv)
+        private static string decrypt(byte[] cipherText, byte[] key, byte[] iv)
         {
             // Create an instance of the cipher with user-specified key and i.v.
             using (RijndaelManaged cipher = new RijndaelManaged())

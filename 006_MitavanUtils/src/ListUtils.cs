@@ -34,7 +34,7 @@ namespace Mitavan.Utils
             {
                 // All spaces are removed, even inside items, before splitting on commas and
                 // semicolons; empty pieces are skipped.
-                var splitted = (inputStr ?? "").ToString().Replace(" ", "").Split(new char[] { ';', ',' });
+                var splitted = inputStr.Replace(" ", "").Split(new char[] { ';', ',' });
                 foreach (var row in splitted)
                 {
                     if (!string.IsNullOrEmpty(row))

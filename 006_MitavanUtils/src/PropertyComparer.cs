@@ -21,8 +21,8 @@ namespace Mitavan.Utils
             this.propertyDescriptor = property;
             // Comparer<>.Default is fetched by reflection because the property type is only known
             // at runtime, so values are compared with that type's default ordering.
-            Type comparerForPropertyType = typeof(Comparer<>).MakeGenericType((Type)property.PropertyType);
-            this.comparer = (IComparer)comparerForPropertyType.InvokeMember("Default", BindingFlags.Static | BindingFlags.GetProperty | BindingFlags.Public, (Binder)null, (object)null, (object[])null);
+            Type comparerForPropertyType = typeof(Comparer<>).MakeGenericType(property.PropertyType);
+            this.comparer = (IComparer)comparerForPropertyType.InvokeMember("Default", BindingFlags.Static | BindingFlags.GetProperty | BindingFlags.Public, null, null, null);
             this.SetListSortDirection(direction);
         }
 
@@ -30,7 +30,7 @@ namespace Mitavan.Utils
         {
             // reverse is always 1 or -1, so descending order just negates the result, and equal
             // values still give 0.
-            return this.reverse * this.comparer.Compare(this.propertyDescriptor.GetValue((object)x), this.propertyDescriptor.GetValue((object)y));
+            return this.reverse * this.comparer.Compare(this.propertyDescriptor.GetValue(x), this.propertyDescriptor.GetValue(y));
         }
 
         private void SetPropertyDescriptor(PropertyDescriptor descriptor)

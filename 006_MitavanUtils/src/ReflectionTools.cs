@@ -16,17 +16,17 @@ namespace Mitavan.Utils
             // Properties are read from the static type T, not the runtime type, so properties only
             // on a derived class are not copied. Values are assigned as they are, so
             // reference-type values end up shared by both objects.
-            Type ty = typeof(T);
-            PropertyInfo[] pls = ty.GetProperties(BindingFlags.Public | BindingFlags.SetProperty | BindingFlags.Instance);
+            Type type = typeof(T);
+            PropertyInfo[] properties = type.GetProperties(BindingFlags.Public | BindingFlags.SetProperty | BindingFlags.Instance);
 
-            foreach (PropertyInfo pl in pls)
+            foreach (PropertyInfo property in properties)
             {
-                string name = pl.Name;
-                PropertyInfo plSrc = ty.GetProperty(name, BindingFlags.GetProperty | BindingFlags.Instance | BindingFlags.Public);
-                if (plSrc != null)
+                string name = property.Name;
+                PropertyInfo sourceProperty = type.GetProperty(name, BindingFlags.GetProperty | BindingFlags.Instance | BindingFlags.Public);
+                if (sourceProperty != null)
                 {
-                    object obj = plSrc.GetValue(source, null);
-                    pl.SetValue(target, obj, null);
+                    object value = sourceProperty.GetValue(source, null);
+                    property.SetValue(target, value, null);
                 }
             }
         }

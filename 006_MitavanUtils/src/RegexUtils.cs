@@ -61,13 +61,12 @@ namespace Mitavan.Utils
                     options = RegexOptions.IgnoreCase;
                 }
                 Regex reg = new Regex(regex, options);
-                Match mc = reg.Match(inputString);
+                Match match = reg.Match(inputString);
                 // Groups[0] is the whole match, so a pattern with no capture group, or a failed
                 // match, gives "". Example: @"id=(\d+)" on "id=42" gives "42".
-                if (mc != null && mc.Groups.Count > 1)
+                if (match != null && match.Groups.Count > 1)
                 {
-                    string key = mc.Groups[1].Value ?? "";
-                    return key;
+                    return match.Groups[1].Value ?? "";
                 }
             }
             return "";
@@ -78,10 +77,10 @@ namespace Mitavan.Utils
             // 0 is returned both for no match and for text that does not parse as a long, so the
             // two cannot be told apart.
             long val = 0;
-            string key = RegexGetString(regex, inputString);
-            if (!string.IsNullOrEmpty(key))
+            string matchedText = RegexGetString(regex, inputString);
+            if (!string.IsNullOrEmpty(matchedText))
             {
-                long.TryParse(key, out val);
+                long.TryParse(matchedText, out val);
             }
             return val;
         }

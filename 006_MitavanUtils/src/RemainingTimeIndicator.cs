@@ -84,8 +84,7 @@ namespace Mitavan.Utils
                     {
                         if (estimated.Ticks >= elapsed.Ticks)
                         {
-                            double result = (double)elapsed.Ticks / (double)estimated.Ticks;
-                            return result;
+                            return (double)elapsed.Ticks / estimated.Ticks;
                         }
                         else
                         {
@@ -104,8 +103,7 @@ namespace Mitavan.Utils
             {
                 get
                 {
-                    int result = (int)((EstimatedPartDone) * 100);
-                    return result;
+                    return (int)(EstimatedPartDone * 100);
                 }
             }
         }

@@ -38,7 +38,7 @@ namespace Mitavan.Utils
                 // after the template, before the extension. For example,
                 // "CETOp_tmp_2020-02-12_01-15-15_x" gives "..._x.txt", then "..._x1.txt", up to
                 // "..._x9.txt".
-                var fileName = (tempFileTemplate);
+                var fileName = tempFileTemplate;
                 if (i > 0)
                     fileName += i.ToString();
                 fileName += fileExt;
@@ -67,8 +67,7 @@ namespace Mitavan.Utils
                 // This is reached after all ten named tries are taken or have failed. It returns a
                 // system-named temp file, which CleanUpTempFiles does not match unless its name
                 // contains "CETOp".
-                var filePath = Path.GetTempFileName();
-                return filePath;
+                return Path.GetTempFileName();
             }
             catch (Exception ex)
             {
@@ -80,7 +79,7 @@ namespace Mitavan.Utils
         {
             var filesToDelete = new List<string>();
             int numDaysBeforeRemove = 2;
-            var ticksNow = DateTime.Now;
+            var now = DateTime.Now;
             var tempPath = Path.GetTempPath();
             if (Directory.Exists(tempPath))
             {
@@ -92,19 +91,18 @@ namespace Mitavan.Utils
                 {
                     foreach (var tempFile in Directory.GetFiles(tempPath, tempFileFilter))
                     {
-                        var path = tempFile;
                         var file = new FileInfo(tempFile);
 
                         // The age is measured from the last write, not from creation. A file that
                         // keeps being written is never removed, however old it is.
-                        var difference = new TimeSpan(ticksNow.Ticks - file.LastWriteTime.Ticks);
+                        var difference = new TimeSpan(now.Ticks - file.LastWriteTime.Ticks);
 
                         // The comparison is strictly greater than two whole days, counted in
                         // fractional days. A file written 48 hours ago stays, and one written 48
                         // hours and one second ago goes.
                         if (difference.TotalDays > numDaysBeforeRemove)
                         {
-                            filesToDelete.Add(path);
+                            filesToDelete.Add(tempFile);
                         }
                     }
                 }
@@ -116,8 +114,7 @@ namespace Mitavan.Utils
                     bool hasFiles = false;
                     foreach (var tempFile in Directory.GetFiles(cmLogFilesFolder))
                     {
-                        var path = tempFile;
-                        filesToDelete.Add(path);
+                        filesToDelete.Add(tempFile);
                         hasFiles = true;
                     }
 
@@ -561,15 +558,13 @@ namespace Mitavan.Utils
             {
                 try
                 {
-                    DateTime ticksNow = System.DateTime.Now;
-
                     // Overwrite is always true, so every attempt replaces whatever a previous
                     // partial attempt left behind.
                     File.Copy(sourcePath, targetPath, true);
 
                     if (validateAfterCopy)
                     {
-                        System.DateTime ticksUntilValidate = System.DateTime.Now;
+                        System.DateTime validateStarted = System.DateTime.Now;
                         FileInfo sourceInfo = new FileInfo(sourcePath);
                         FileInfo targetInfo = new FileInfo(targetPath);
                         
@@ -586,8 +581,7 @@ namespace Mitavan.Utils
                             //Read file stream
                         }
 
-                        var durationUntilValidated = new TimeSpan(DateTime.Now.Ticks - ticksUntilValidate.Ticks);
-                        var durationUntilUnlocked = new TimeSpan(ticksUntilValidate.Ticks - ticksNow.Ticks);
+                        var durationUntilValidated = new TimeSpan(DateTime.Now.Ticks - validateStarted.Ticks);
 
                         if (durationUntilValidated.Ticks > 0)
                         {
@@ -1080,16 +1074,16 @@ namespace Mitavan.Utils
                 try
                 {
                     Encoding fileEncoding = Encoding ?? Encoding.Default;
-                    var exchangeDir = Path.GetDirectoryName(FilePath);
+                    var fileDir = Path.GetDirectoryName(FilePath);
 
-                    if (!String.IsNullOrEmpty(exchangeDir) && !Directory.Exists(exchangeDir))
+                    if (!String.IsNullOrEmpty(fileDir) && !Directory.Exists(fileDir))
                     {
-                        Directory.CreateDirectory(exchangeDir);
+                        Directory.CreateDirectory(fileDir);
                     }
 
                     string filePath = FilePath;
                     // A bare file name with no folder is written to the temp folder.
-                    if (string.IsNullOrEmpty(exchangeDir))
+                    if (string.IsNullOrEmpty(fileDir))
                     {
                         filePath = Path.Combine(Path.GetTempPath(), FilePath);
                     }

@@ -49,14 +49,14 @@ namespace Mitavan.Utils
 
             if (cleanupQueue.Count > MaxSize)
             {
-                var k2 = cleanupQueue.Dequeue();
-                usageCount.AddOrReplace(k2, usageCount.GetValueOrDefault(k2, 0) - 1);
+                var oldestKey = cleanupQueue.Dequeue();
+                usageCount.AddOrReplace(oldestKey, usageCount.GetValueOrDefault(oldestKey, 0) - 1);
 
                 //Only remove if no other uses ref this key
-                if (usageCount.GetValueOrDefault(k2, 0) < 1)
+                if (usageCount.GetValueOrDefault(oldestKey, 0) < 1)
                 {
-                    cache.RemoveIfExists(k2);
-                    usageCount.RemoveIfExists(k2);
+                    cache.RemoveIfExists(oldestKey);
+                    usageCount.RemoveIfExists(oldestKey);
                 }
             }
         }

@@ -11,9 +11,9 @@ namespace Mitavan.Utils
     {
         public static string BytesToString(long byteCount)
         {
-            var SizeSuffixes = new string[] { "B", "KB", "MB", "GB", "TB", "PB", "EB" };
+            var sizeSuffixes = new string[] { "B", "KB", "MB", "GB", "TB", "PB", "EB" };
             if (byteCount == 0)
-                return "0 " + SizeSuffixes[0];
+                return "0 " + sizeSuffixes[0];
 
             // Math.Abs throws OverflowException for long.MinValue.
             long bytes = Math.Abs(byteCount);
@@ -23,16 +23,15 @@ namespace Mitavan.Utils
             double num = Math.Round(bytes / Math.Pow(1024, place), 1);
             // The sign is restored after the lookup. ToString uses the current culture's decimal
             // separator.
-            return (Math.Sign(byteCount) * num).ToString() + " " + SizeSuffixes[place];
+            return (Math.Sign(byteCount) * num).ToString() + " " + sizeSuffixes[place];
         }
 
         public static string BytesToKB(long bytes)
         {
             // Rounds to whole KB with Math.Round's banker's rounding, so 512 bytes gives "0 KB".
             // n0 adds culture group separators.
-            long t4 = (long)Math.Round(bytes / 1024.0);
-            string s0 = String.Format("{0:n0}", t4) + " KB";
-            return s0;
+            long kilobytes = (long)Math.Round(bytes / 1024.0);
+            return String.Format("{0:n0}", kilobytes) + " KB";
         }
 
         public static string ListToString(IEnumerable<string> list, string separator = ",")
@@ -70,9 +69,8 @@ namespace Mitavan.Utils
 
         public static string BytesToMB(long bytes)
         {
-            long t4 = (long)Math.Round(bytes / 1024.0 / 1024.0);
-            string s0 = String.Format("{0:n0}", t4) + " MB";
-            return s0;
+            long megabytes = (long)Math.Round(bytes / 1024.0 / 1024.0);
+            return String.Format("{0:n0}", megabytes) + " MB";
         }
 
         public static string GetStringPartOrNull(string s, char divider, int index)
@@ -116,9 +114,8 @@ namespace Mitavan.Utils
                 CompareOptions.None;
 
             // Matching follows the current culture, so results can differ between machines.
-            bool result = System.Globalization.CultureInfo.CurrentCulture
+            return System.Globalization.CultureInfo.CurrentCulture
                 .CompareInfo.IndexOf(source, value, compareOptions) >= 0;
-            return result;
         }
     }
 }

@@ -48,10 +48,10 @@ namespace Mitavan.Utils
                         // ns is the default namespace expected on the elements. Pass "" for files
                         // written without a namespace.
                         var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T), ns);
-                        var t = (T)serializer.Deserialize(reader);
-                        if (t != null)
+                        var result = (T)serializer.Deserialize(reader);
+                        if (result != null)
                         {
-                            return t;
+                            return result;
                         }
                     }
                 }
@@ -73,16 +73,16 @@ namespace Mitavan.Utils
         {
             using (StringReader reader = new StringReader(xmlData))
             {
-                using (System.Xml.XmlTextReader t = new System.Xml.XmlTextReader(reader))
+                using (System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(reader))
                 {
-                    t.XmlResolver = null;
+                    xmlReader.XmlResolver = null;
                     try
                     {
                         var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T), ns);
-                        var o = (T)serializer.Deserialize(t);
-                        if (o != null)
+                        var result = (T)serializer.Deserialize(xmlReader);
+                        if (result != null)
                         {
-                            return o;
+                            return result;
                         }
                     }
                     catch (Exception ex)

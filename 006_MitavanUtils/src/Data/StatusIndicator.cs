@@ -50,10 +50,10 @@ namespace Mitavan.Utils.Data
         /// Running.
         /// </summary>
         public int CurrentProgress { get { return currentProgress;  } set {
-            int pi_Progress = value;
-            if (pi_Progress > this.MaxProgress) pi_Progress = this.MaxProgress;
-            if (pi_Progress < 0) pi_Progress = 0;
-            currentProgress = pi_Progress;
+            int progress = value;
+            if (progress > this.MaxProgress) progress = this.MaxProgress;
+            if (progress < 0) progress = 0;
+            currentProgress = progress;
             if (currentProgress > 0 && this.State == StateEnum.NotStarted) {
                 State = StateEnum.Running;
             }
@@ -62,7 +62,7 @@ namespace Mitavan.Utils.Data
         /// A zero maximum is treated as 1 to avoid dividing by zero; 3 of 12 gives 25, and
         /// truncation keeps 99.9 at 99.
         /// </summary>
-        public int CurrentProgressPercent { get { return (int)((double)(currentProgress > 0 ? currentProgress : 0) / (double)(maxProgress > 0 ? maxProgress : 1) * 100.0); } }
+        public int CurrentProgressPercent { get { return (int)((double)(currentProgress > 0 ? currentProgress : 0) / (maxProgress > 0 ? maxProgress : 1) * 100.0); } }
         public string StatusText { get; private set; }
         public string LogFilePath { get; set; }
         public StatusUpdateFlags IndicatorTypeFlags { get; private set; }
@@ -95,10 +95,10 @@ namespace Mitavan.Utils.Data
             this.LogFilePath = logFilePath;
         }
 
-        private void init(StatusUpdateFlags pi_IndicatorTypeFlags = StatusUpdateFlags.None)
+        private void init(StatusUpdateFlags indicatorTypeFlags = StatusUpdateFlags.None)
         {
             State = StateEnum.NotStarted;
-            IndicatorTypeFlags = pi_IndicatorTypeFlags;
+            IndicatorTypeFlags = indicatorTypeFlags;
             OperationResult = new Result();
         }
 
@@ -264,9 +264,8 @@ namespace Mitavan.Utils.Data
                     this.lastEnd = now;
                 }
 
-                var t = new timeTracker() { Text = status, StartTime = now };
-                currentTimeTracker = t;
-                timeTrackers.Add(t);
+                currentTimeTracker = new timeTracker() { Text = status, StartTime = now };
+                timeTrackers.Add(currentTimeTracker);
             }
             if (this.ConsoleMode)
             {
