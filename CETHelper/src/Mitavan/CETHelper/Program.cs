@@ -282,14 +282,14 @@ namespace Mitavan.CETHelper
         {
             // if running self for directly, then offer to replace helpers
             string currentPath = CETHelperForm.GetCurrentApplicationPath();
-            string candidateProgramFilesPath1 = Environment.GetEnvironmentVariable("ProgramFiles");
-            if (String.IsNullOrEmpty(candidateProgramFilesPath1)) candidateProgramFilesPath1 = "";
-            string candidateProgramFilesPath2 = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
-            if (String.IsNullOrEmpty(candidateProgramFilesPath2)) candidateProgramFilesPath2 = "";
+            string programFilesPath = Environment.GetEnvironmentVariable("ProgramFiles");
+            if (String.IsNullOrEmpty(programFilesPath)) programFilesPath = "";
+            string programFilesX86Path = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
+            if (String.IsNullOrEmpty(programFilesX86Path)) programFilesX86Path = "";
             // StartsWith is case-sensitive and ordinal-culture here. An empty ProgramFiles value
             // matches every path, so the method returns false.
-            if (!currentPath.StartsWith(candidateProgramFilesPath1)
-                && (String.IsNullOrEmpty(candidateProgramFilesPath2) || !currentPath.StartsWith(candidateProgramFilesPath2)))
+            if (!currentPath.StartsWith(programFilesPath)
+                && (String.IsNullOrEmpty(programFilesX86Path) || !currentPath.StartsWith(programFilesX86Path)))
             {
                 if (askUser)
                 {
@@ -309,12 +309,12 @@ namespace Mitavan.CETHelper
                 else
                 {
                     List<string> candidateLocations = new List<string>();
-                    candidateLocations.Add(Path.Combine(candidateProgramFilesPath1, "Configura CET Designer"));
+                    candidateLocations.Add(Path.Combine(programFilesPath, "Configura CET Designer"));
                     // On 32-bit Windows both variables can point to the same folder. Adding it
                     // only once avoids patching the same files twice.
-                    if (candidateProgramFilesPath1 != candidateProgramFilesPath2 && !String.IsNullOrEmpty(candidateProgramFilesPath2))
+                    if (programFilesPath != programFilesX86Path && !String.IsNullOrEmpty(programFilesX86Path))
                     {
-                        candidateLocations.Add(Path.Combine(candidateProgramFilesPath2, "Configura CET Designer"));
+                        candidateLocations.Add(Path.Combine(programFilesX86Path, "Configura CET Designer"));
                     }
 
                     List<string> helperLocations = new List<string>();
